@@ -1,0 +1,12 @@
+namespace Desktop.Properties {
+    
+    
+    internal sealed partial class Settings {
+        
+        /// <summary>
+        /// Parameterless constructor for the settings class.
+        /// </summary>
+        public Settings() {
+        }
+    }
+}
