@@ -1,8 +1,11 @@
 using System;
 using System.Collections;
+using System.Drawing;
+using System.IO;
 using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
+using Norvolix.Support;
 
 namespace Norvolix.AXUploader
 {
@@ -236,4 +239,484 @@ namespace Norvolix.AXUploader
 		void AbortUpload();
         void SetPostParam(string name, string value);
     }
+
+	/// <summary>
+	/// The uploader control: a file browser tree, the list of files to upload, an info box and
+	/// the Upload button. Its settings write through to Configuration.
+	/// </summary>
+	[ClassInterface(ClassInterfaceType.None), ComSourceInterfaces(typeof(IAXUploaderCtrlEvents))]
+	public class AXUploaderCtrl : UserControl, IAXUploaderCtrl, IObjectSafety
+	{
+		public delegate void UploadRequestedDelegate(int numberOfFiles);
+		public delegate void FilesUploadedDelegate(ArrayList files, bool arePrivate);
+		public delegate void FileUploadedDelegate(string fullPath, bool isPrivate, int httpStatus, string httpResponse);
+		public delegate void UploadInterruptedDelegate();
+
+		public event UploadRequestedDelegate UploadRequested;
+		public event FilesUploadedDelegate FilesUploaded;
+		public event FileUploadedDelegate FileUploaded;
+		public event UploadInterruptedDelegate UploadInterrupted;
+
+		const int BandHeight = 50;
+		const int TreeWidth = 350;
+		const int ListHeight = 115;
+		const IObjectSafetyOpts SafeOptions = IObjectSafetyOpts.INTERFACESAFE_FOR_UNTRUSTED_CALLER | IObjectSafetyOpts.INTERFACESAFE_FOR_UNTRUSTED_DATA;
+
+		readonly FileBrowserTreeView tree = new FileBrowserTreeView();
+		readonly UploadListView list = new UploadListView();
+		readonly Panel band = new Panel();
+		readonly Button uploadButton = new Button();
+		readonly Label infoBox = new Label();
+		readonly ToolTip toolTip = new ToolTip();
+
+		FileBrowserController controller;
+		UploadProgressState progress;
+		int runFileCount;
+		bool runIsPrivate;
+		string allowedExtensions;
+		string selectedBackgroundColor;
+		bool verticalLayout;
+		int fileBrowserPortion = 60;
+
+		public AXUploaderCtrl()
+		{
+			Size = new Size(1018, 522);
+
+			tree.ImageList = BlankImages(3);
+			tree.InitCheckStateImageList();
+			tree.StateImageList.Images.Add(new Bitmap(16, 16));
+
+			list.View = View.Details;
+			list.OwnerDraw = true;
+			list.FullRowSelect = true;
+			list.HeaderStyle = ColumnHeaderStyle.Nonclickable;
+			list.Columns.Add("", 24);
+			list.Columns.Add("File", 200);
+			list.Columns.Add("Folder", 340);
+			list.Columns.Add("Size", 80, HorizontalAlignment.Right);
+			list.SmallImageList = BlankImages(0);
+			list.SmallImageList.Images.Add("RemoveItem", new Bitmap(16, 16));
+			list.SmallImageList.Images.Add("uploadPending", new Bitmap(16, 16));
+			toolTip.SetToolTip(list, UploaderResources.FilesToUploadToolTip);
+
+			uploadButton.Text = "Upload";
+			uploadButton.Size = new Size(100, 28);
+			uploadButton.Anchor = AnchorStyles.Right;
+			uploadButton.Click += UploadButton_Click;
+			infoBox.AutoSize = true;
+			infoBox.Anchor = AnchorStyles.Left;
+			infoBox.Visible = false;
+			band.Controls.Add(uploadButton);
+			band.Controls.Add(infoBox);
+
+			foreach (Control child in new Control[] { tree, list, band })
+			{
+				child.DragEnter += Files_DragEnter;
+				child.DragDrop += Files_DragDrop;
+				Controls.Add(child);
+			}
+			Arrange();
+		}
+
+		static ImageList BlankImages(int count)
+		{
+			ImageList images = new ImageList();
+			for (int i = 0; i < count; i++)
+				images.Images.Add(new Bitmap(16, 16));
+			return images;
+		}
+
+		/// <summary>
+		/// Tree left and list top right, or the tree above the list with VerticalLayout; the
+		/// button band at the bottom.
+		/// </summary>
+		void Arrange()
+		{
+			int width = ClientSize.Width, height = ClientSize.Height - BandHeight;
+			if (verticalLayout)
+			{
+				int treeHeight = height * fileBrowserPortion / 100;
+				tree.Bounds = new Rectangle(0, 0, width, treeHeight);
+				tree.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
+				list.Bounds = new Rectangle(0, treeHeight + 4, width, height - treeHeight - 4);
+			}
+			else
+			{
+				tree.Bounds = new Rectangle(0, 0, TreeWidth, height);
+				tree.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left;
+				list.Bounds = new Rectangle(TreeWidth + 4, 0, width - TreeWidth - 4, ListHeight);
+			}
+			LockFilesToUploadPosition(false);
+			band.Bounds = new Rectangle(0, height, width, BandHeight);
+			band.Anchor = AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
+			uploadButton.Location = new Point(width - uploadButton.Width - 8, (BandHeight - uploadButton.Height) / 2);
+			infoBox.Location = new Point(8, (BandHeight - infoBox.Height) / 2);
+		}
+
+		/// <summary>
+		/// Called by the control on its first handle creation to get the browser's root. Without
+		/// it the root is InitialFolder.
+		/// </summary>
+		public Func<IShellItem> InitializeFileSystemHook { get; set; }
+
+		protected override void OnHandleCreated(EventArgs e)
+		{
+			base.OnHandleCreated(e);
+			if (controller != null)
+				return;
+			FileBrowserController.Init(InitializeFileSystemHook != null ? InitializeFileSystemHook() : InitialFolderItem(), null);
+			controller = FileBrowserController.Instance;
+			controller.UploadProgress += Controller_UploadProgress;
+			controller.FilesToUploadSet.FSObjectSetChanged += FilesToUpload_FSObjectSetChanged;
+			tree.BrowserController = controller;
+			list.BrowserController = controller;
+			if (Configuration.UseDoubleBufferOnList)
+				ListViewHelper.EnableDoubleBuffer(list);
+
+			FileBrowserTreeNode root = new FileBrowserTreeNode(controller.RootNode);
+			tree.Nodes.Add(root);
+			root.Expand();
+			UpdateInfoBox();
+		}
+
+		IShellItem InitialFolderItem()
+		{
+			string path = "";
+			try
+			{
+				path = Environment.GetFolderPath((Environment.SpecialFolder)InitialFolder);
+			}
+			catch (ArgumentException)
+			{
+			}
+			return Directory.Exists(path) ? new ShellItem(path, Path.GetFileName(path), 0) : ShellItem.DesktopItem();
+		}
+
+		#region Properties
+		public string AllowedExtensions
+		{
+			get { return allowedExtensions; }
+			set
+			{
+				allowedExtensions = value;
+				Configuration.SetAllowedTypes(value);
+			}
+		}
+
+		public string EndpointURI
+		{
+			get { return Configuration.EndpointURI; }
+			set { Configuration.EndpointURI = value; }
+		}
+
+		public string EndpointURIWithParams
+		{
+			get { return Configuration.EndpointURIWithParams; }
+		}
+
+		public bool ShowTopLevelCheckboxes
+		{
+			get { return Configuration.ShowTopLevelCheckboxes; }
+			set { Configuration.ShowTopLevelCheckboxes = value; }
+		}
+
+		public bool UseDoubleBufferOnList
+		{
+			get { return Configuration.UseDoubleBufferOnList; }
+			set { Configuration.UseDoubleBufferOnList = value; }
+		}
+
+		public bool ExpandAsync
+		{
+			get { return Configuration.ExpandAsync; }
+			set { Configuration.ExpandAsync = value; }
+		}
+
+		public bool ShowUploadInfoBox
+		{
+			get { return infoBox.Visible; }
+			set { infoBox.Visible = value; }
+		}
+
+		public bool ShowUploadCompleteDialog { get; set; }
+		public bool SuppressUploadFailedDialog { get; set; }
+		public int InitialFolder { get; set; }
+
+		public int FileBrowserPortion
+		{
+			get { return fileBrowserPortion; }
+			set
+			{
+				fileBrowserPortion = value;
+				Arrange();
+			}
+		}
+
+		public bool VerticalLayout
+		{
+			get { return verticalLayout; }
+			set
+			{
+				verticalLayout = value;
+				Arrange();
+			}
+		}
+
+		public bool UploadInProgress
+		{
+			get { return FileBrowserController.Instance != null && FileBrowserController.Instance.IsUploadInProgress; }
+		}
+
+		/// <summary>
+		/// 2 uploads the files as private; 0 and 1 as public.
+		/// </summary>
+		public int PublicOrPrivateOption { get; set; }
+
+		public int DepthLimit
+		{
+			get { return Configuration.DepthLimit; }
+			set { Configuration.DepthLimit = value; }
+		}
+
+		public int Locations { get; set; }
+		public bool EnableUploadRequestedHook { get; set; }
+
+		public string Version
+		{
+			get { return typeof(AXUploaderCtrl).Assembly.GetName().Version.ToString(); }
+		}
+
+		/// <summary>
+		/// Takes "#FFF2A8", "255,255,255", a colour name or Color.ToString(); a value that is
+		/// none of these leaves the previous one.
+		/// </summary>
+		public string SelectedBackgroundColor
+		{
+			get { return selectedBackgroundColor; }
+			set
+			{
+				try
+				{
+					string text = value.Trim();
+					if (text.StartsWith("Color [") && !text.Contains("="))
+						text = text.Substring(7).TrimEnd(']');
+					if (text.StartsWith("#"))
+						ColorTranslator.FromHtml(text);
+					else if (text.Contains(",") || text.Contains("="))
+						Array.ConvertAll(text.Split(','), part => byte.Parse(part.Substring(part.IndexOf('=') + 1).TrimEnd(']')));
+					else if (!Color.FromName(text).IsKnownColor)
+						return;
+					selectedBackgroundColor = value;
+				}
+				catch (Exception)
+				{
+				}
+			}
+		}
+
+		public bool ControlIsSelected { get; set; }
+
+		public string CopyrightWarning
+		{
+			get { return Configuration.CopyrightWarning; }
+			set { Configuration.CopyrightWarning = value; }
+		}
+
+		public bool MultiSelectUploadList
+		{
+			get { return list.MultiSelect; }
+			set { list.MultiSelect = value; }
+		}
+
+		public override bool AllowDrop
+		{
+			get { return base.AllowDrop; }
+			set
+			{
+				base.AllowDrop = value;
+				tree.AllowDrop = list.AllowDrop = band.AllowDrop = value;
+			}
+		}
+		#endregion
+
+		#region Upload
+		public void BeginUpload()
+		{
+			FileBrowserController.Instance.UploadStart(this, PublicOrPrivateOption == 2, null, null);
+			SetRowImages("uploadPending");
+			uploadButton.Text = "Cancel";
+		}
+
+		/// <summary>
+		/// Stops a running upload after its current file; otherwise only resets the buttons and
+		/// rows.
+		/// </summary>
+		public void AbortUpload()
+		{
+			if (UploadInProgress)
+				FileBrowserController.Instance.UploadAbort();
+			else
+				ResetUploadUI();
+		}
+
+		public void SetPostParam(string name, string value)
+		{
+			Configuration.SetPostParam(name, value);
+		}
+
+		/// <summary>
+		/// With the hook enabled the rows stay where they are when the host grows the control.
+		/// </summary>
+		public void LockFilesToUploadPosition(bool locked)
+		{
+			list.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right | (locked ? AnchorStyles.None : AnchorStyles.Bottom);
+		}
+
+		void ResetUploadUI()
+		{
+			SetRowImages("RemoveItem");
+			uploadButton.Text = "Upload";
+		}
+
+		void SetRowImages(string imageKey)
+		{
+			foreach (ListViewItem row in list.Items)
+				row.ImageKey = imageKey;
+		}
+
+		void UploadButton_Click(object sender, EventArgs e)
+		{
+			if (UploadInProgress)
+			{
+				if (MessageBox.Show(UploaderResources.CancelUploadMsg, UploaderResources.PopupDialogTitle, MessageBoxButtons.YesNo) == DialogResult.Yes)
+					AbortUpload();
+				return;
+			}
+			int fileCount = controller.FilesToUploadSet.FileCount;
+			if (fileCount == 0)
+			{
+				MessageBox.Show(UploaderResources.NoFilesToUpload, UploaderResources.PopupDialogTitle);
+				return;
+			}
+			if (!string.IsNullOrEmpty(CopyrightWarning) &&
+				MessageBox.Show(CopyrightWarning, UploaderResources.PopupDialogTitle, MessageBoxButtons.YesNo) == DialogResult.No)
+				return;
+			if (EnableUploadRequestedHook)
+			{
+				if (UploadRequested != null)
+					UploadRequested(fileCount);
+			}
+			else if (string.IsNullOrEmpty(EndpointURI))
+				MessageBox.Show(UploaderResources.MissingEndpointUploadFailed, UploaderResources.PopupDialogTitle);
+			else
+				BeginUpload();
+		}
+
+		void Controller_UploadProgress(object sender, UploadProgressEventArgs e)
+		{
+			switch (e.State)
+			{
+				case UploadProgressEventArgs.UploadState.Initializing:
+					progress = new UploadProgressState();
+					runFileCount = controller.FilesToUploadSet.FileCount;
+					runIsPrivate = PublicOrPrivateOption == 2;
+					break;
+				case UploadProgressEventArgs.UploadState.UploadFile:
+					FileProgress(e);
+					break;
+				case UploadProgressEventArgs.UploadState.Complete:
+				case UploadProgressEventArgs.UploadState.Aborted:
+					RunEnded(e.State == UploadProgressEventArgs.UploadState.Aborted);
+					break;
+			}
+		}
+
+		void FileProgress(UploadProgressEventArgs e)
+		{
+			string fullName = e.CurrentFile.FullName;
+			if (e.FileState == UploadProgressEventArgs.UploadFileState.Uploading)
+			{
+				progress.currentFile = e.CurrentFile;
+				progress.currentLVI = list.Items[fullName];
+				if (progress.currentLVI != null)
+					progress.currentLVI.EnsureVisible();
+				return;
+			}
+			if (e.FileState == UploadProgressEventArgs.UploadFileState.Success)
+				progress.uploaded.Add(e.CurrentFile);
+			else
+				progress.failedCount++;
+			if (FileUploaded != null)
+				FileUploaded(fullName, runIsPrivate, (int)e.HttpStatus, e.ResponseText);
+		}
+
+		void RunEnded(bool aborted)
+		{
+			ResetUploadUI();
+			if (progress.uploaded.Count > 0 && FilesUploaded != null)
+				FilesUploaded(new ArrayList(progress.uploaded.ConvertAll(f => f.FullName)), runIsPrivate);
+			if (aborted && UploadInterrupted != null)
+				UploadInterrupted();
+
+			bool failures = progress.failedCount > 0;
+			if (ShowUploadCompleteDialog || (failures && !SuppressUploadFailedDialog))
+			{
+				string format = aborted ?
+					(failures ? UploaderResources.UploadAbortedWithFailuresFormatString : UploaderResources.UploadAbortedFormatString) :
+					(failures ? UploaderResources.UploadCompletedWithFailuresFormatString : UploaderResources.UploadCompletedFormatString);
+				MessageBox.Show(string.Format(format, progress.uploaded.Count, runFileCount, progress.failedCount), UploaderResources.PopupDialogTitle);
+			}
+		}
+		#endregion
+
+		#region Info box and drag and drop
+		void FilesToUpload_FSObjectSetChanged(object sender, FSObjectSetChangedEventArgs e)
+		{
+			UpdateInfoBox();
+		}
+
+		/// <summary>
+		/// The number of files to upload and their total size.
+		/// </summary>
+		void UpdateInfoBox()
+		{
+			long bytes = 0;
+			foreach (IFSObject file in controller.FilesToUploadSet.Files)
+				bytes += file.Size;
+			bool inMB = bytes >= 1024 * 1024;
+			string size = string.Format(UploaderResources.SizeInKBorMBFormat,
+				inMB ? bytes / (1024 * 1024) : bytes / 1024, inMB ? UploaderResources.MBString : UploaderResources.KBString);
+			infoBox.Text = string.Format("{0} files, {1}", controller.FilesToUploadSet.FileCount, size);
+		}
+
+		void Files_DragEnter(object sender, DragEventArgs e)
+		{
+			bool accept = e.Data.GetDataPresent(DataFormats.FileDrop) && !UploadInProgress;
+			e.Effect = accept ? DragDropEffects.Copy : DragDropEffects.None;
+		}
+
+		void Files_DragDrop(object sender, DragEventArgs e)
+		{
+			string[] paths = e.Data.GetData(DataFormats.FileDrop) as string[];
+			if (paths == null || UploadInProgress)
+				return;
+			foreach (string path in paths)
+				controller.AddToUpload(path);
+		}
+		#endregion
+
+		#region IObjectSafety
+		IObjectSafetyRetVals IObjectSafety.GetInterfaceSafetyOptions(ref Guid riid, out IObjectSafetyOpts supportedOpts, out IObjectSafetyOpts enabledOpts)
+		{
+			supportedOpts = SafeOptions;
+			enabledOpts = SafeOptions;
+			return IObjectSafetyRetVals.S_OK;
+		}
+
+		IObjectSafetyRetVals IObjectSafety.SetInterfaceSafetyOptions(ref Guid riid, IObjectSafetyOpts optsMask, IObjectSafetyOpts enabledOpts)
+		{
+			return IObjectSafetyRetVals.S_OK;
+		}
+		#endregion
+	}
 }
