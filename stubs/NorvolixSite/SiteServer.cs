@@ -1,5 +1,5 @@
-// Stand-in for the Norvolix web site: serves the upload endpoint on 127.0.0.1 and keeps what
-// is posted under its store folder.
+// Stand-in for the Norvolix web site: serves the upload endpoint and the site's pages and API
+// (SiteApi) on 127.0.0.1 and keeps what is posted under its store folder.
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
@@ -10,9 +10,10 @@ using System.Threading;
 
 namespace NorvolixSite
 {
-    public class SiteServer
+    public partial class SiteServer
     {
         readonly HttpListener listener = new HttpListener();
+        SiteData data;
 
         public SiteServer(int port, string storePath)
         {
@@ -24,9 +25,15 @@ namespace NorvolixSite
         public string BaseUrl { get; private set; }
         public string StorePath { get; private set; }
 
+        /// <summary>
+        /// Loads the seed, SiteData.xml beside this assembly (its original place, should the
+        /// test runner shadow-copy it), and the state kept in the store folder, then listens.
+        /// </summary>
         public void Start()
         {
             Directory.CreateDirectory(StorePath);
+            string folder = Path.GetDirectoryName(new Uri(typeof(SiteServer).Assembly.CodeBase).LocalPath);
+            data = new SiteData(Path.Combine(folder, "SiteData.xml"), StorePath);
             listener.Start();
             Thread loop = new Thread(Listen);
             loop.IsBackground = true;
@@ -62,7 +69,7 @@ namespace NorvolixSite
                 string path = context.Request.Url.AbsolutePath.TrimStart('/');
                 if (path == "TestEndpoint.aspx" && context.Request.HttpMethod == "POST")
                     Endpoint(context);
-                else
+                else if (!Site(context, path))
                     Answer(context, 404, "text/plain", "Not found");
             }
             catch (Exception ex)
