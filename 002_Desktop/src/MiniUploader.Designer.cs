@@ -95,7 +95,10 @@ namespace Desktop
             // 
             // imageList1
             // 
-            this.imageList1.ImageStream = ((System.Windows.Forms.ImageListStreamer)(resources.GetObject("imageList1.ImageStream")));
+            this.imageList1.Images.Add(global::Desktop.Properties.Resources.uploading1);
+            this.imageList1.Images.Add(global::Desktop.Properties.Resources.uploading4);
+            this.imageList1.Images.Add(global::Desktop.Properties.Resources.uploading3);
+            this.imageList1.Images.Add(global::Desktop.Properties.Resources.uploading2);
             this.imageList1.TransparentColor = System.Drawing.Color.Transparent;
             this.imageList1.Images.SetKeyName(0, "uploading1");
             this.imageList1.Images.SetKeyName(1, "uploading4");

@@ -122,7 +122,8 @@ namespace Desktop
             // 
             // imageList2
             // 
-            this.imageList2.ImageStream = ((ImageListStreamer)(resources.GetObject("imageList2.ImageStream")));
+            this.imageList2.Images.Add(Properties.Resources.failed16Img);
+            this.imageList2.Images.Add(Properties.Resources.success16Img);
             this.imageList2.TransparentColor = System.Drawing.Color.Transparent;
             this.imageList2.Images.SetKeyName(0, "failed");
             this.imageList2.Images.SetKeyName(1, "success");
