@@ -379,6 +379,20 @@ namespace Norvolix.AXUploader
 			UpdateInfoBox();
 		}
 
+		/// <summary>
+		/// Stops following the controller, which outlives the control.
+		/// </summary>
+		protected override void Dispose(bool disposing)
+		{
+			if (disposing && controller != null)
+			{
+				controller.UploadProgress -= Controller_UploadProgress;
+				controller.FilesToUploadSet.FSObjectSetChanged -= FilesToUpload_FSObjectSetChanged;
+				list.BrowserController = null;
+			}
+			base.Dispose(disposing);
+		}
+
 		IShellItem InitialFolderItem()
 		{
 			string path = "";

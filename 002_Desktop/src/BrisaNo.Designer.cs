@@ -661,7 +661,6 @@ namespace Desktop
             // 
             // errorProvider
             // 
-            this.errorProvider.BlinkRate = 0;
             this.errorProvider.BlinkStyle = ErrorBlinkStyle.NeverBlink;
             this.errorProvider.ContainerControl = this;
             // 

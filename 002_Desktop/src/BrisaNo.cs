@@ -100,6 +100,15 @@ namespace Desktop
 
         }
 
+        /// <summary>
+        /// Closing validates only the active control, as on .NET; Mono would validate every
+        /// child, with no document selected.
+        /// </summary>
+        public override bool ValidateChildren()
+        {
+            return this.Validate(true);
+        }
+
         protected override void OnFormClosing(FormClosingEventArgs e)
         {
             base.OnFormClosing(e);
@@ -735,6 +744,7 @@ namespace Desktop
             // The Recent folder holds .lnk shortcuts. Each one is resolved through ShellShortcut
             // to its target below.
             string folder = Environment.GetFolderPath(Environment.SpecialFolder.Recent);
+            if (folder.Length == 0) { this.recentDocsMenu.Visible = false; return; }
 
             string[] files = Directory.GetFiles(folder);
 

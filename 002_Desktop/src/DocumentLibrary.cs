@@ -325,7 +325,7 @@ namespace Desktop
 						client.Proxy = Service.WebProxy;
 					client.Encoding = Encoding.UTF8;
 					string encoded = HttpUtility.UrlEncode(title);
-					string url = string.Format("http://www.norvolix.com/titlecleaner?title={0}", encoded);
+					string url = string.Format("{0}titlecleaner?title={1}", Service.ServiceUrl, encoded);
 					result = client.DownloadString(url);
 				}
 			} catch (Exception) {

@@ -34,6 +34,8 @@ namespace Desktop {
         /// </summary>
         static Program() {
             RegistryRootPath = @"Software\norvolix Inc\BrisaNo";
+            Microsoft.Win32.Registry.CurrentUser.CreateSubKey(RegistryRootPath).Close();
+            System.Security.Cryptography.CryptoConfig.AddAlgorithm(typeof(System.Security.Cryptography.RijndaelManaged), System.Security.Cryptography.Xml.EncryptedXml.XmlEncAES256Url);
 
             string userAppData = System.Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData);
             Assembly exe = Assembly.GetExecutingAssembly();
@@ -161,6 +163,7 @@ namespace Desktop {
             Service.SecretKeyBytes = UTF8Encoding.UTF8.GetBytes(c_secretKey);
             Service.PublisherID = string.Empty;
             Service.EnforceSigning = true;
+            Service.ServiceUrl = Properties.Settings.Default.ServiceUrl;
         }
 
         static internal IShellItem DefaultInitFileSystem() {

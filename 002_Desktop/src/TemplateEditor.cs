@@ -5,10 +5,6 @@ using System.Windows.Forms;
 
 using Norvolix.Net;
 using Norvolix.Support;
-using Norvolix.Support.XmlRpc;
-using Norvolix.Upload.Common;
-using Norvolix.Upload.Support;
-using Norvolix.Upload.Templates;
 
 namespace Desktop
 {
@@ -84,7 +80,7 @@ namespace Desktop
 			    emptyStatePanel.Visible = true;
 			}
 
-            foreach ( var item in Credentials.Instance )
+            foreach ( KeyValuePair<string, string> item in Credentials.Instance )
             {
                 var menuItem = new ToolStripMenuItem( item.Key );
                 menuItem.Name = item.Key;
@@ -281,6 +277,15 @@ namespace Desktop
         /// This must run before RemoveEventHandlers, so that the deselect event still reaches
         /// CommitChanges. A failed save only shows a message and the window still closes.
         /// </summary>
+        /// <summary>
+        /// Closing validates only the active control, as on .NET; Mono would validate every
+        /// child, the empty price boxes too.
+        /// </summary>
+        public override bool ValidateChildren()
+        {
+            return this.Validate(true);
+        }
+
         protected override void OnClosing(CancelEventArgs e)
 		{
 			// force update
@@ -1070,7 +1075,6 @@ namespace Desktop
 			// 
 			// errorProvider
 			// 
-			this.errorProvider.BlinkRate = 0;
 			this.errorProvider.BlinkStyle = System.Windows.Forms.ErrorBlinkStyle.NeverBlink;
 			this.errorProvider.ContainerControl = this;
 			// 

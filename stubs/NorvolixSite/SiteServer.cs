@@ -19,21 +19,26 @@ namespace NorvolixSite
         {
             BaseUrl = string.Format("http://127.0.0.1:{0}/", port);
             StorePath = storePath;
+            string folder = Path.GetDirectoryName(new Uri(typeof(SiteServer).Assembly.CodeBase).LocalPath);
+            DataFile = Path.Combine(folder, "SiteData.xml");
             listener.Prefixes.Add(BaseUrl);
         }
 
         public string BaseUrl { get; private set; }
         public string StorePath { get; private set; }
+        /// <summary>
+        /// The seed data; by default SiteData.xml beside this assembly (its original place,
+        /// should the test runner shadow-copy it).
+        /// </summary>
+        public string DataFile { get; set; }
 
         /// <summary>
-        /// Loads the seed, SiteData.xml beside this assembly (its original place, should the
-        /// test runner shadow-copy it), and the state kept in the store folder, then listens.
+        /// Loads the seed and the state kept in the store folder, then listens.
         /// </summary>
         public void Start()
         {
             Directory.CreateDirectory(StorePath);
-            string folder = Path.GetDirectoryName(new Uri(typeof(SiteServer).Assembly.CodeBase).LocalPath);
-            data = new SiteData(Path.Combine(folder, "SiteData.xml"), StorePath);
+            data = new SiteData(DataFile, StorePath);
             listener.Start();
             Thread loop = new Thread(Listen);
             loop.IsBackground = true;
