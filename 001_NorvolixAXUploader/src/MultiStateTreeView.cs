@@ -92,8 +92,8 @@ namespace Norvolix.AXUploader
                 renderer = new VisualStyleRenderer(VisualStyleElement.Button.CheckBox.UncheckedNormal);
 
             Rectangle bounds = new Rectangle(0, 0, StateImageList.ImageSize.Width, StateImageList.ImageSize.Height);
-            // One bitmap is redrawn for each state; each Add is expected to take its own copy at
-            // that moment, so the add must follow each draw before the next draw.
+            // One bitmap is redrawn for each state, and each Add is given a copy of it, because
+            // Mono's image list keeps the bitmap it is given rather than copying it.
             Bitmap bitmap = new Bitmap(StateImageList.ImageSize.Width, StateImageList.ImageSize.Height);
             using (Graphics graphics = Graphics.FromImage(bitmap))
             {
@@ -106,7 +106,7 @@ namespace Norvolix.AXUploader
                 }
 
                 // Unchecked.
-                StateImageList.Images.Add(bitmap, Color.Transparent);
+                StateImageList.Images.Add(new Bitmap(bitmap), Color.Transparent);
 
                 // Checked.
                 if (renderer == null)
@@ -117,7 +117,7 @@ namespace Norvolix.AXUploader
                     renderer.DrawBackground(graphics, bounds);
                 }
 
-                StateImageList.Images.Add(bitmap, Color.Transparent);
+                StateImageList.Images.Add(new Bitmap(bitmap), Color.Transparent);
 
                 // Indeterminate.
                 if (renderer == null)
@@ -128,7 +128,7 @@ namespace Norvolix.AXUploader
                     renderer.DrawBackground(graphics, bounds);
                 }
 
-                StateImageList.Images.Add(bitmap, Color.Transparent);
+                StateImageList.Images.Add(new Bitmap(bitmap), Color.Transparent);
             }
 
             Bitmap clearbitmap = new Bitmap(StateImageList.ImageSize.Width, StateImageList.ImageSize.Height);

@@ -132,7 +132,7 @@ namespace Desktop
             this.statusLabel.ForeColor = Color.Red;
             this.severalAccountsLink.Text = "Manage several accounts...";
             this.severalAccountsLink.Location = new Point(12, 145);
-            this.severalAccountsLink.Size = new Size(140, 20);
+            this.severalAccountsLink.AutoSize = true;
             this.severalAccountsLink.Visible = !this.signUp;
             this.severalAccountsLink.LinkClicked += delegate { this.DialogResult = DialogResult.Retry; };
             this.okButton.Text = "OK";

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -70,6 +71,15 @@ namespace BrisaNo.Tests
             Call(rows, "OnMouseClick", new MouseEventArgs(MouseButtons.Left, 1, first.Bounds.X + 12, first.Bounds.Y + first.Bounds.Height / 2, 0));
             Assert.Equal(new[] { "d.pdf" }, rows.Items.Cast<ListViewItem>().Select(r => r.SubItems[1].Text));
             Assert.Equal(TreeMatch.None, FileBrowserController.Instance.FilesToUploadSet.Contains(Path.Combine(tree, "a.pdf")));
+        }
+
+        [Fact]
+        public void CheckStatesHaveTheirOwnImages()
+        {
+            ImageList states = Child<TreeView>().StateImageList;
+            Func<int, string> pixels = i => string.Join(",", Enumerable.Range(0, 256).Select(p => ((Bitmap)states.Images[i]).GetPixel(p % 16, p / 16).ToArgb()));
+            Assert.Equal(5, states.Images.Count);
+            Assert.Equal(3, new[] { pixels(0), pixels(1), pixels(2) }.Distinct().Count());
         }
 
         [Fact]
