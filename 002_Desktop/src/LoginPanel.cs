@@ -112,23 +112,23 @@ namespace Desktop
             this.userLabel.Location = new Point(12, 15);
             this.userLabel.Size = new Size(100, 20);
             this.userTextBox.Location = new Point(115, 12);
-            this.userTextBox.Size = new Size(200, 20);
+            this.userTextBox.Size = new Size(240, 20);
             this.passwordLabel.Text = "Password:";
             this.passwordLabel.Location = new Point(12, 45);
             this.passwordLabel.Size = new Size(100, 20);
             this.passwordTextBox.Location = new Point(115, 42);
-            this.passwordTextBox.Size = new Size(200, 20);
+            this.passwordTextBox.Size = new Size(240, 20);
             this.passwordTextBox.UseSystemPasswordChar = true;
             this.confirmLabel.Text = "Confirm:";
             this.confirmLabel.Location = new Point(12, 75);
             this.confirmLabel.Size = new Size(100, 20);
             this.confirmLabel.Visible = this.signUp;
             this.confirmTextBox.Location = new Point(115, 72);
-            this.confirmTextBox.Size = new Size(200, 20);
+            this.confirmTextBox.Size = new Size(240, 20);
             this.confirmTextBox.UseSystemPasswordChar = true;
             this.confirmTextBox.Visible = this.signUp;
             this.statusLabel.Location = new Point(12, 100);
-            this.statusLabel.Size = new Size(303, 32);
+            this.statusLabel.Size = new Size(343, 32);
             this.statusLabel.ForeColor = Color.Red;
             this.severalAccountsLink.Text = "Manage several accounts...";
             this.severalAccountsLink.Location = new Point(12, 145);
@@ -136,15 +136,15 @@ namespace Desktop
             this.severalAccountsLink.Visible = !this.signUp;
             this.severalAccountsLink.LinkClicked += delegate { this.DialogResult = DialogResult.Retry; };
             this.okButton.Text = "OK";
-            this.okButton.Location = new Point(159, 140);
+            this.okButton.Location = new Point(199, 140);
             this.okButton.Click += this.okButton_Click;
             this.cancelButton.Text = "Cancel";
-            this.cancelButton.Location = new Point(240, 140);
+            this.cancelButton.Location = new Point(280, 140);
             this.cancelButton.DialogResult = DialogResult.Cancel;
 
             this.AcceptButton = this.okButton;
             this.CancelButton = this.cancelButton;
-            this.ClientSize = new Size(327, 175);
+            this.ClientSize = new Size(367, 175);
             this.Controls.AddRange(new Control[] {
                 this.userLabel, this.userTextBox, this.passwordLabel, this.passwordTextBox, this.confirmLabel,
                 this.confirmTextBox, this.statusLabel, this.severalAccountsLink, this.okButton, this.cancelButton });
