@@ -7,6 +7,7 @@ using System.Net;
 using System.Security.Cryptography;
 using System.Text;
 using System.Xml;
+using Norvolix.Support;
 
 namespace Norvolix.Net
 {
@@ -89,16 +90,9 @@ namespace Norvolix.Net
                     using (Stream body = request.GetRequestStream())
                     {
                         if (file == null)
-                            Write(body, string.Join("&", signed.Select(f => Uri.EscapeDataString(f.Key) + "=" + Uri.EscapeDataString(f.Value))));
+                            DotNetDocumentServer.WriteString(body, string.Join("&", signed.Select(f => Uri.EscapeDataString(f.Key) + "=" + Uri.EscapeDataString(f.Value))));
                         else
-                        {
-                            foreach (KeyValuePair<string, string> f in signed)
-                                Write(body, string.Format("--{0}\r\nContent-Disposition: form-data; name=\"{1}\"\r\n\r\n{2}\r\n", boundary, f.Key, f.Value));
-                            Write(body, string.Format("--{0}\r\nContent-Disposition: form-data; name=\"file\"; filename=\"{1}\"\r\nContent-Type: application/octet-stream\r\n\r\n",
-                                boundary, Path.GetFileName(filePath)));
-                            file.CopyTo(body);
-                            Write(body, string.Format("\r\n--{0}--\r\n", boundary));
-                        }
+                            DotNetDocumentServer.WriteMultipart(body, boundary, signed, file, Path.GetFileName(filePath));
                     }
                 }
                 XmlDocument answer = new XmlDocument();
@@ -160,12 +154,6 @@ namespace Norvolix.Net
         internal static string Format(float value)
         {
             return value.ToString(CultureInfo.InvariantCulture);
-        }
-
-        static void Write(Stream stream, string text)
-        {
-            byte[] bytes = Encoding.UTF8.GetBytes(text);
-            stream.Write(bytes, 0, bytes.Length);
         }
     }
 

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.IO;
 using System.Net;
@@ -46,19 +47,15 @@ namespace Norvolix.Support
             request.Method = "POST";
             request.ContentType = "multipart/form-data; boundary=" + boundary;
 
-            using (Stream body = request.GetRequestStream())
+            List<KeyValuePair<string, string>> fields = new List<KeyValuePair<string, string>>();
+            if (nvc != null)
             {
-                if (nvc != null)
-                {
-                    foreach (string key in nvc.AllKeys)
-                        WriteString(body, string.Format("--{0}\r\nContent-Disposition: form-data; name=\"{1}\"\r\n\r\n{2}\r\n", boundary, key, nvc[key]));
-                }
-                WriteString(body, string.Format("--{0}\r\nContent-Disposition: form-data; name=\"file\"; filename=\"{1}\"\r\nContent-Type: application/octet-stream\r\n\r\n",
-                    boundary, Path.GetFileName(doc.FullPath)));
-                using (FileStream file = File.OpenRead(doc.FullPath))
-                    file.CopyTo(body);
-                WriteString(body, string.Format("\r\n--{0}--\r\n", boundary));
+                foreach (string key in nvc.AllKeys)
+                    fields.Add(new KeyValuePair<string, string>(key, nvc[key]));
             }
+            using (FileStream file = File.OpenRead(doc.FullPath))
+            using (Stream body = request.GetRequestStream())
+                WriteMultipart(body, boundary, fields, file, Path.GetFileName(doc.FullPath));
 
             HttpWebResponse response;
             try
@@ -79,7 +76,20 @@ namespace Norvolix.Support
             }
         }
 
-        static void WriteString(Stream stream, string text)
+        /// <summary>
+        /// Writes the fields, then the file as the part named "file", as multipart/form-data.
+        /// </summary>
+        internal static void WriteMultipart(Stream body, string boundary, IEnumerable<KeyValuePair<string, string>> fields, Stream file, string fileName)
+        {
+            foreach (KeyValuePair<string, string> field in fields)
+                WriteString(body, string.Format("--{0}\r\nContent-Disposition: form-data; name=\"{1}\"\r\n\r\n{2}\r\n", boundary, field.Key, field.Value));
+            WriteString(body, string.Format("--{0}\r\nContent-Disposition: form-data; name=\"file\"; filename=\"{1}\"\r\nContent-Type: application/octet-stream\r\n\r\n",
+                boundary, fileName));
+            file.CopyTo(body);
+            WriteString(body, string.Format("\r\n--{0}--\r\n", boundary));
+        }
+
+        internal static void WriteString(Stream stream, string text)
         {
             byte[] bytes = Encoding.UTF8.GetBytes(text);
             stream.Write(bytes, 0, bytes.Length);
