@@ -91,11 +91,6 @@ namespace Norvolix.Support
             return byName.ContainsKey(path);
         }
 
-        internal bool IsWholeFolder(string path)
-        {
-            return wholeFolders.Contains(path);
-        }
-
         internal void AddWholeFolder(string path)
         {
             wholeFolders.Add(path);
