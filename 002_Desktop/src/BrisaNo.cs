@@ -744,7 +744,12 @@ namespace Desktop
             // The Recent folder holds .lnk shortcuts. Each one is resolved through ShellShortcut
             // to its target below.
             string folder = Environment.GetFolderPath(Environment.SpecialFolder.Recent);
-            if (folder.Length == 0) { this.recentDocsMenu.Visible = false; return; }
+            // a host that has no Recent folder, such as Mono, hides the menu
+            if (folder.Length == 0)
+            {
+                this.recentDocsMenu.Visible = false;
+                return;
+            }
 
             string[] files = Directory.GetFiles(folder);
 

@@ -34,7 +34,9 @@ namespace Desktop {
         /// </summary>
         static Program() {
             RegistryRootPath = @"Software\norvolix Inc\BrisaNo";
+            // the key must exist before TemplateLibrary and Credentials open it
             Microsoft.Win32.Registry.CurrentUser.CreateSubKey(RegistryRootPath).Close();
+            // EncryptedXml must know the AES-256 URL, so that saved credentials decrypt on Mono
             System.Security.Cryptography.CryptoConfig.AddAlgorithm(typeof(System.Security.Cryptography.RijndaelManaged), System.Security.Cryptography.Xml.EncryptedXml.XmlEncAES256Url);
 
             string userAppData = System.Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData);
