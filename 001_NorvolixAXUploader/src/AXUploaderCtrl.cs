@@ -446,10 +446,12 @@ namespace Norvolix.AXUploader
 			set { Configuration.ExpandAsync = value; }
 		}
 
+		// The label's Visible reads false until the host form is shown, so the set value is kept.
+		bool showUploadInfoBox;
 		public bool ShowUploadInfoBox
 		{
-			get { return infoBox.Visible; }
-			set { infoBox.Visible = value; }
+			get { return showUploadInfoBox; }
+			set { showUploadInfoBox = value; infoBox.Visible = value; }
 		}
 
 		public bool ShowUploadCompleteDialog { get; set; }

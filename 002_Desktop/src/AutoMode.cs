@@ -123,6 +123,7 @@ namespace Desktop {
 
             AppContextBackgroundUpload cx = new AppContextBackgroundUpload();
             Application.Run(cx);
+            cx.Dispose();
         }
 
         /// <summary>

@@ -274,10 +274,6 @@ namespace Desktop
 		}
 
         /// <summary>
-        /// This must run before RemoveEventHandlers, so that the deselect event still reaches
-        /// CommitChanges. A failed save only shows a message and the window still closes.
-        /// </summary>
-        /// <summary>
         /// Closing validates only the active control, as on .NET; Mono would validate every
         /// child, the empty price boxes too.
         /// </summary>
@@ -286,6 +282,10 @@ namespace Desktop
             return this.Validate(true);
         }
 
+        /// <summary>
+        /// This must run before RemoveEventHandlers, so that the deselect event still reaches
+        /// CommitChanges. A failed save only shows a message and the window still closes.
+        /// </summary>
         protected override void OnClosing(CancelEventArgs e)
 		{
 			// force update
