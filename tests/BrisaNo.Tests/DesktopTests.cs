@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
+using System.Xml.Linq;
 using System.Xml.Serialization;
 using Desktop;
 using Norvolix.Net;
@@ -50,18 +51,18 @@ namespace BrisaNo.Tests
             // program would have ended here.
             Detach(FileBrowserController.Instance, "UploadProgress");
             Detach(FileBrowserController.Instance.FilesToUploadSet, "FSObjectSelectionChanged");
+            FileBrowserController.Instance.RemoveFromUpload(Tree);
         }
 
-        static void Detach(object source, string eventName)
+        internal static void Detach(object source, string eventName)
         {
             Delegate handlers = (Delegate)source.GetType().GetField(eventName, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(source);
-            foreach (Delegate handler in handlers.GetInvocationList().Where(h => h.Target is Form))
+            foreach (Delegate handler in handlers.GetInvocationList().Where(h => h.Target is Form || h.Target is ApplicationContext))
                 source.GetType().GetEvent(eventName).RemoveEventHandler(source, handler);
         }
 
         public void Dispose()
         {
-            FileBrowserController.Instance.RemoveFromUpload(Tree);
             Site.Stop();
         }
     }
@@ -79,6 +80,42 @@ namespace BrisaNo.Tests
         static void ResetCredentials()
         {
             typeof(Credentials).GetProperty("Instance").SetValue(null, null);
+        }
+
+        /// <summary>
+        /// Runs AutoMode as Program.Main does for these arguments, then detaches what it left
+        /// subscribed to the controller.
+        /// </summary>
+        void RunAutoMode(params string[] args)
+        {
+            Options options = new Options(true);
+            options.Process(args);
+            typeof(Program).GetProperty("ApplicationOptions").SetValue(null, options);
+            string cwd = Environment.CurrentDirectory;
+            Environment.CurrentDirectory = fixture.Tree;
+            AutoMode.Run();
+            Environment.CurrentDirectory = cwd;
+            DesktopFixture.Detach(FileBrowserController.Instance, "UploadProgress");
+        }
+
+        XElement StoredDocument(string fileName)
+        {
+            return XElement.Load(Path.Combine(fixture.Site.StorePath, "state.xml")).Elements("document").Single(d => ((string)d.Attribute("file")).EndsWith("_" + fileName));
+        }
+
+        string NewFile(string name)
+        {
+            string path = Path.Combine(fixture.Tree, name);
+            File.WriteAllText(path, "content of " + name);
+            return path;
+        }
+
+        static void SelectOnly(string path)
+        {
+            FSObjectSet queue = FileBrowserController.Instance.FilesToUploadSet;
+            Dictionary<string, bool> changes = queue.SelectedItems.ToDictionary(f => f.FullName, f => false);
+            changes[path] = true;
+            queue.Select(changes);
         }
 
         [Fact]
@@ -197,6 +234,122 @@ namespace BrisaNo.Tests
             Service.ServiceUrl = newer.BaseUrl;
             Assert.Equal("1.2.0.0", UpdateAvailable.IsUpdateAvailable(true));
             newer.Stop();
+        }
+
+        [Fact]
+        public void BackgroundUploadSendsTheFilesAndDisposesTheTray()
+        {
+            Credentials.Instance["alice"] = "alice-pw";
+            NewFile("notes.txt");
+            RunAutoMode("/Auto", "/Acct", "alice", "notes.txt");
+            Assert.Equal("1", (string)StoredDocument("notes.txt").Attribute("user"));
+            Assert.Null(AppContextBackgroundUpload.Instance.Tray.Icon);
+            Assert.Equal(0, FileBrowserController.Instance.FilesToUploadSet.FileCount);
+        }
+
+        [Fact]
+        public void AutoModeWithATemplateAndNoFilesEditsTheTemplate()
+        {
+            DocumentTemplate template = new DocumentTemplate("Weekly");
+            template.Account = "alice";
+            TemplateLibrary.Instance.Add(template);
+            TemplateLibrary.Instance.Save();
+            Timer timer = new Timer { Interval = 50 };
+            timer.Tick += delegate
+            {
+                TemplateEditor editor = Application.OpenForms.OfType<TemplateEditor>().FirstOrDefault();
+                if (editor == null || !editor.Visible)
+                    return;
+                timer.Stop();
+                editor.Controls.Find("descriptionTextBox", true)[0].Text = "Week by week";
+                editor.Controls.Find("tagsTextBox", true)[0].Text = "weekly, plans";
+                ((Button)editor.Controls.Find("doneButton", true)[0]).PerformClick();
+            };
+            timer.Start();
+            RunAutoMode("/Auto", "/TN", "Weekly");
+
+            TemplateLibrary.TemplateStore saved;
+            using (StreamReader reader = new StreamReader(TemplateLibrary.TemplateBackingStorePath))
+                saved = (TemplateLibrary.TemplateStore)new XmlSerializer(typeof(TemplateLibrary.TemplateStore)).Deserialize(reader);
+            Document read = saved.Templates.Single(t => t.Name == "Weekly").UberDocument.Document;
+            Assert.Equal("Week by week", read.Description);
+            Assert.Equal("weekly, plans", DocumentLibrary.TagsString(read));
+            TemplateLibrary.Instance.Remove(template);
+        }
+
+        [Fact]
+        public void DetailsPanelRefusesAPriceThatIsNotANumber()
+        {
+            string path = NewFile("priced.pdf");
+            using (Desktop.BrisaNo window = new Desktop.BrisaNo())
+            {
+                window.Show();
+                FileBrowserController.Instance.AddToUpload(path);
+                SelectOnly(path);
+                ((CheckBox)window.Controls.Find("docSellableCheckBox", true)[0]).CheckState = CheckState.Checked;
+                TextBox price = (TextBox)window.Controls.Find("priceTextBox", true)[0];
+                Control listPrice = window.Controls.Find("listPriceTextBox", true)[0];
+                ErrorProvider errors = (ErrorProvider)typeof(Desktop.BrisaNo).GetField("errorProvider", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(window);
+                UberDocument uber = DocumentLibrary.Instance.Lookup(path);
+                Assert.True(uber.ForSale);
+
+                // Leaving the box validates it; a refused price keeps the focus there.
+                window.ActiveControl = price;
+                price.Text = "abc";
+                window.ActiveControl = listPrice;
+                Assert.Same(price, window.ActiveControl);
+                Assert.Equal("Please enter a dollar amount like 7.99", errors.GetError(price));
+                Assert.Equal(0f, uber.Document.StoreSettings.Price);
+
+                price.Text = "4.99";
+                window.ActiveControl = listPrice;
+                Assert.Same(listPrice, window.ActiveControl);
+                Assert.Equal("", errors.GetError(price));
+                Assert.Equal(4.99f, uber.Document.StoreSettings.Price);
+                window.Close();
+            }
+            DesktopFixture.Detach(FileBrowserController.Instance, "UploadProgress");
+            DesktopFixture.Detach(FileBrowserController.Instance.FilesToUploadSet, "FSObjectSelectionChanged");
+            FileBrowserController.Instance.RemoveFromUpload(path);
+        }
+
+        [Fact]
+        public void UploadSendsEachFileWithItsDetailsAndLogsIt()
+        {
+            Credentials.Instance["alice"] = "alice-pw";
+            Credentials.Instance.CurrentUser = "alice";
+            Assert.True(Program.Login(false));
+            string report = NewFile("report.pdf"), secret = NewFile("secret.txt");
+            FileBrowserController controller = FileBrowserController.Instance;
+            controller.AddToUpload(report);
+            SelectOnly(report);
+            DetailsModel details = new DetailsModel(null, DocumentLibrary.Instance.SelectedDocs());
+            details.SetTitle("Yearly report");
+            details.SetCategory("Business", "Finance");
+            details.SetTag("money, plans");
+            details.SetCollections(new List<int> { 7 }, new List<int>());
+            controller.AddToUpload(secret);
+            SelectOnly(secret);
+            new DetailsModel(null, DocumentLibrary.Instance.SelectedDocs()).SetPrivate(true);
+
+            bool done = false;
+            EventHandler<UploadProgressEventArgs> onEnd = (s, e) => done |= e.State == UploadProgressEventArgs.UploadState.Complete;
+            controller.UploadProgress += onEnd;
+            using (Form owner = new Form())
+            {
+                IntPtr handle = owner.Handle;
+                controller.UploadStart(owner, false, null, null);
+                TestSupport.PumpUntil(() => done);
+            }
+            controller.UploadProgress -= onEnd;
+
+            XElement stored = StoredDocument("report.pdf");
+            Assert.Equal(new[] { "1", "Yearly report", "Business", "Finance", "money,plans", "7" },
+                new[] { "user", "title", "category", "subcategory", "tags", "collections" }.Select(a => (string)stored.Attribute(a)));
+            Assert.Equal("private", (string)StoredDocument("secret.txt").Attribute("access"));
+            string log = File.ReadAllText(controller.Logger.CurrentSessionLogFilePath);
+            Assert.Contains(report + "\tUploaded", log);
+            Assert.Contains(secret + "\tUploaded", log);
         }
     }
 }

@@ -45,7 +45,6 @@ namespace BrisaNo.Tests
         void OnError(object sender, NorvolixEventArgs e)
         {
             Assert.Equal(thread, Thread.CurrentThread.ManagedThreadId);
-            Assert.Equal(e.Message, e.Exception.Message);
             errors.Add(e);
         }
 

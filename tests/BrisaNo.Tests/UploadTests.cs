@@ -56,8 +56,6 @@ namespace BrisaNo.Tests
                     events.Add(e.State.ToString());
                     break;
             }
-            if (e.State == UploadProgressEventArgs.UploadState.UploadFile && e.FileState != UploadProgressEventArgs.UploadFileState.Uploading)
-                controller.Logger.LogInfo(e.CurrentFile.FullName, e.FileState.ToString());
             if (e.State == UploadProgressEventArgs.UploadState.Complete || e.State == UploadProgressEventArgs.UploadState.Aborted)
             {
                 controller.Logger.EndSession();
@@ -85,10 +83,6 @@ namespace BrisaNo.Tests
             Assert.Equal("content of a.pdf", File.ReadAllText(Path.Combine(stored, "a.pdf")));
             Assert.Contains("private_flag=true", File.ReadAllText(Path.Combine(stored, "b.txt.fields")));
             Assert.Equal(TreeMatch.None, controller.FilesToUploadSet.Contains(tree));
-
-            string log = File.ReadAllText(controller.Logger.CurrentSessionLogFilePath);
-            Assert.Contains(Path.Combine(tree, "a.pdf") + "\tSuccess", log);
-            Assert.Contains(Path.Combine(tree, "b.txt") + "\tSuccess", log);
         }
 
         [Fact]
