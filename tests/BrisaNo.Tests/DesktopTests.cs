@@ -100,7 +100,16 @@ namespace BrisaNo.Tests
 
         XElement StoredDocument(string fileName)
         {
-            return XElement.Load(Path.Combine(fixture.Site.StorePath, "state.xml")).Elements("document").Single(d => ((string)d.Attribute("file")).EndsWith("_" + fileName));
+            return TestSupport.StoredDocuments(fixture.Site).Single(d => ((string)d.Attribute("file")).EndsWith("_" + fileName));
+        }
+
+        /// <summary>
+        /// The named template as the template library file holds it.
+        /// </summary>
+        static DocumentTemplate SavedTemplate(string name)
+        {
+            using (StreamReader reader = new StreamReader(TemplateLibrary.TemplateBackingStorePath))
+                return ((TemplateLibrary.TemplateStore)new XmlSerializer(typeof(TemplateLibrary.TemplateStore)).Deserialize(reader)).Templates.Single(t => t.Name == name);
         }
 
         string NewFile(string name)
@@ -207,10 +216,7 @@ namespace BrisaNo.Tests
             Assert.False(library.SetTemplateName(template, "a/b"));
             library.Save();
 
-            TemplateLibrary.TemplateStore saved;
-            using (StreamReader reader = new StreamReader(TemplateLibrary.TemplateBackingStorePath))
-                saved = (TemplateLibrary.TemplateStore)new XmlSerializer(typeof(TemplateLibrary.TemplateStore)).Deserialize(reader);
-            DocumentTemplate read = saved.Templates.Single(t => t.Name == "Quarterly");
+            DocumentTemplate read = SavedTemplate("Quarterly");
             Assert.Equal(new object[] { template.Id, "alice", true, "Figures", "Business", "Finance", "q3, money", true, DownloadAndDRMTypes.PdfAndOriginal },
                 new object[] { read.Id, read.Account, read.Private, read.UberDocument.Document.Description, read.UberDocument.Document.Category,
                     read.UberDocument.Document.Subcategory, DocumentLibrary.TagsString(read.UberDocument.Document), read.UberDocument.ForSale, read.UberDocument.AllowableDownloads });
@@ -268,10 +274,7 @@ namespace BrisaNo.Tests
             timer.Start();
             RunAutoMode("/Auto", "/TN", "Weekly");
 
-            TemplateLibrary.TemplateStore saved;
-            using (StreamReader reader = new StreamReader(TemplateLibrary.TemplateBackingStorePath))
-                saved = (TemplateLibrary.TemplateStore)new XmlSerializer(typeof(TemplateLibrary.TemplateStore)).Deserialize(reader);
-            Document read = saved.Templates.Single(t => t.Name == "Weekly").UberDocument.Document;
+            Document read = SavedTemplate("Weekly").UberDocument.Document;
             Assert.Equal("Week by week", read.Description);
             Assert.Equal("weekly, plans", DocumentLibrary.TagsString(read));
             TemplateLibrary.Instance.Remove(template);

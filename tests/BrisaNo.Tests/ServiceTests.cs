@@ -67,7 +67,7 @@ namespace BrisaNo.Tests
 
         XElement StoredDocument(int id)
         {
-            return XElement.Load(Path.Combine(site.StorePath, "state.xml")).Elements("document").Single(d => (int)d.Attribute("id") == id);
+            return TestSupport.StoredDocuments(site).Single(d => (int)d.Attribute("id") == id);
         }
 
         [Fact]

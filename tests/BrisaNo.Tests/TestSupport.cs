@@ -1,9 +1,11 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading;
 using System.Windows.Forms;
+using System.Xml.Linq;
 using Norvolix.Support;
 using NorvolixSite;
 using Xunit;
@@ -55,6 +57,14 @@ namespace BrisaNo.Tests
             SiteServer site = new SiteServer(FreePort(), Path.Combine(Path.GetTempPath(), "brisano-store-" + Guid.NewGuid().ToString("N")));
             site.Start();
             return site;
+        }
+
+        /// <summary>
+        /// The documents the stand-in site keeps in its state file.
+        /// </summary>
+        public static IEnumerable<XElement> StoredDocuments(SiteServer site)
+        {
+            return XElement.Load(Path.Combine(site.StorePath, "state.xml")).Elements("document");
         }
 
         /// <summary>
