@@ -95,7 +95,7 @@ namespace NorvolixSite
                 Answer(context, 400, "text/plain", "No file posted");
                 return;
             }
-            string folder = Path.Combine(StorePath, "files", "endpoint");
+            string folder = Path.Combine(data.FilesPath, "endpoint");
             Directory.CreateDirectory(folder);
             string target = Path.Combine(folder, Path.GetFileName(form.FileName));
             File.WriteAllBytes(target, form.FileData);
@@ -145,6 +145,7 @@ namespace NorvolixSite
                 return form;
             }
             byte[] delimiter = Encoding.ASCII.GetBytes("--" + contentType.Substring(b + 9).Trim('"'));
+            byte[] headerEndMarker = Encoding.ASCII.GetBytes("\r\n\r\n");
             int start = IndexOf(body, delimiter, 0);
             while (start >= 0)
             {
@@ -152,7 +153,7 @@ namespace NorvolixSite
                 int next = IndexOf(body, delimiter, partStart);
                 if (next < 0)
                     break;
-                int headerEnd = IndexOf(body, Encoding.ASCII.GetBytes("\r\n\r\n"), partStart);
+                int headerEnd = IndexOf(body, headerEndMarker, partStart);
                 string headers = Encoding.UTF8.GetString(body, partStart, headerEnd - partStart);
                 int dataStart = headerEnd + 4;
                 byte[] data = new byte[next - 2 - dataStart];
@@ -176,8 +177,10 @@ namespace NorvolixSite
             string marker = " " + key + "=\"";
             int i = headers.IndexOf(marker, StringComparison.Ordinal);
             if (i < 0)
+            {
                 marker = ";" + key + "=\"";
-            i = headers.IndexOf(marker, StringComparison.Ordinal);
+                i = headers.IndexOf(marker, StringComparison.Ordinal);
+            }
             if (i < 0)
                 return null;
             int end = headers.IndexOf('"', i + marker.Length);

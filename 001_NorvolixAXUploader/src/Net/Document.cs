@@ -90,7 +90,7 @@ namespace Norvolix.Net
                 fields["max_percentage"] = StoreSettings.MaxPercentage.ToString();
                 fields["page_range"] = StoreSettings.PageRange;
             }
-            Session("api/save", fields, null);
+            Service.Call(Service.User, "api/save", fields, null);
         }
 
         /// <summary>
@@ -101,7 +101,7 @@ namespace Norvolix.Net
         {
             if (ids == null || ids.Count == 0)
                 return;
-            Session("api/collections/add", new Dictionary<string, string>
+            Service.Call(Service.User, "api/collections/add", new Dictionary<string, string>
             {
                 { "doc_id", DocumentId.ToString() },
                 { "collection_ids", string.Join(",", ids) }
@@ -111,7 +111,7 @@ namespace Norvolix.Net
         static Document Upload(string path, AccessTypes access, Dictionary<string, string> fields)
         {
             fields["access"] = WireName(access);
-            XmlElement rsp = Session("api/upload", fields, path);
+            XmlElement rsp = Service.Call(Service.User, "api/upload", fields, path);
             if (rsp == null)
                 return null;
             XmlElement answer = rsp["document"];
@@ -132,17 +132,6 @@ namespace Norvolix.Net
                 : answer.GetAttribute("access") == "collection" ? AccessTypes.COLLECTION : AccessTypes.Private;
             doc.StoreSettings = null;
             return doc;
-        }
-
-        /// <summary>
-        /// Calls the method with Service.User's session key; without a session raises Error.
-        /// </summary>
-        static XmlElement Session(string method, Dictionary<string, string> fields, string filePath)
-        {
-            if (!Service.User.IsLoggedIn)
-                return Service.Fail("Not logged in to the Norvolix service", null);
-            fields["session_key"] = Service.User.SessionKey;
-            return Service.Call(method, fields, filePath);
         }
 
         static string WireName(AccessTypes access)
@@ -196,14 +185,8 @@ namespace Norvolix.Net
         /// </summary>
         public static ICollection<Collection> GetCollections(User user, Scope scope)
         {
-            if (user == null || user.SessionKey == null)
+            XmlElement rsp = Service.Call(user, "api/collections/list", new Dictionary<string, string>
             {
-                Service.Fail("No session for the collections", null);
-                return null;
-            }
-            XmlElement rsp = Service.Call("api/collections/list", new Dictionary<string, string>
-            {
-                { "session_key", user.SessionKey },
                 { "scope", "user" }
             }, null);
             if (rsp == null)

@@ -90,7 +90,7 @@ namespace Norvolix.Net
                     using (Stream body = request.GetRequestStream())
                     {
                         if (file == null)
-                            DotNetDocumentServer.WriteString(body, string.Join("&", signed.Select(f => Uri.EscapeDataString(f.Key) + "=" + Uri.EscapeDataString(f.Value))));
+                            DotNetDocumentServer.WriteString(body, Encode(signed));
                         else
                             DotNetDocumentServer.WriteMultipart(body, boundary, signed, file, Path.GetFileName(filePath));
                     }
@@ -116,6 +116,25 @@ namespace Norvolix.Net
                 return Fail(err != null ? err.GetAttribute("msg") : "The service refused the request", null);
             }
             return rsp;
+        }
+
+        /// <summary>
+        /// Calls the method with the user's session key; a user without a session raises Error.
+        /// </summary>
+        internal static XmlElement Call(User user, string method, IDictionary<string, string> fields, string filePath)
+        {
+            if (user == null || user.SessionKey == null)
+                return Fail("Not logged in to the Norvolix service", null);
+            fields["session_key"] = user.SessionKey;
+            return Call(method, fields, filePath);
+        }
+
+        /// <summary>
+        /// The fields as name=value pairs joined with &amp;, each part escaped.
+        /// </summary>
+        internal static string Encode(IDictionary<string, string> fields)
+        {
+            return string.Join("&", fields.Select(f => Uri.EscapeDataString(f.Key) + "=" + Uri.EscapeDataString(f.Value)));
         }
 
         /// <summary>

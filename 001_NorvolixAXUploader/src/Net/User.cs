@@ -93,7 +93,7 @@ namespace Norvolix.Net
                 { "session_key", Service.User.SessionKey },
                 { "next", path }
             });
-            return Service.ServiceUrl + "autosignin?" + string.Join("&", fields.Select(f => f.Key + "=" + Uri.EscapeDataString(f.Value)));
+            return Service.ServiceUrl + "autosignin?" + Service.Encode(fields);
         }
 
         static User Account(string method, string userName, string password)

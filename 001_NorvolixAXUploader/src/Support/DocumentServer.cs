@@ -36,10 +36,6 @@ namespace Norvolix.Support
     /// </summary>
     public class DotNetDocumentServer : IDocumentServer
     {
-        public DotNetDocumentServer()
-        {
-        }
-
         public virtual HttpStatusCode Upload(FSDocument doc, NameValueCollection nvc, string uriString, out string responseText)
         {
             string boundary = "----------" + DateTime.Now.Ticks.ToString("x");
