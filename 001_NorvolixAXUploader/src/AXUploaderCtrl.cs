@@ -284,7 +284,6 @@ namespace Norvolix.AXUploader
 
 			tree.ImageList = BlankImages(3);
 			tree.InitCheckStateImageList();
-			tree.StateImageList.Images.Add(new Bitmap(16, 16));
 
 			list.View = View.Details;
 			list.OwnerDraw = true;
@@ -451,7 +450,7 @@ namespace Norvolix.AXUploader
 		public bool ShowUploadInfoBox
 		{
 			get { return showUploadInfoBox; }
-			set { showUploadInfoBox = value; infoBox.Visible = value; }
+			set { showUploadInfoBox = value; infoBox.Visible = value; UpdateInfoBox(); }
 		}
 
 		public bool ShowUploadCompleteDialog { get; set; }
@@ -652,10 +651,9 @@ namespace Norvolix.AXUploader
 			string fullName = e.CurrentFile.FullName;
 			if (e.FileState == UploadProgressEventArgs.UploadFileState.Uploading)
 			{
-				progress.currentFile = e.CurrentFile;
-				progress.currentLVI = list.Items[fullName];
-				if (progress.currentLVI != null)
-					progress.currentLVI.EnsureVisible();
+				ListViewItem row = list.Items[fullName];
+				if (row != null)
+					row.EnsureVisible();
 				return;
 			}
 			if (e.FileState == UploadProgressEventArgs.UploadFileState.Success)
@@ -692,10 +690,13 @@ namespace Norvolix.AXUploader
 		}
 
 		/// <summary>
-		/// The number of files to upload and their total size.
+		/// The number of files to upload and their total size; only worked out while the box is
+		/// shown, since it reads every queued file's size.
 		/// </summary>
 		void UpdateInfoBox()
 		{
+			if (!showUploadInfoBox || controller == null)
+				return;
 			long bytes = 0;
 			foreach (IFSObject file in controller.FilesToUploadSet.Files)
 				bytes += file.Size;

@@ -137,6 +137,8 @@ namespace Norvolix.AXUploader
                 // The fourth image is blank, so a node whose state maps to this index shows no
                 // check box.
                 StateImageList.Images.Add(clearbitmap, Color.Transparent);
+                // Uploaded, the last state, shows no check box either.
+                StateImageList.Images.Add(new Bitmap(clearbitmap), Color.Transparent);
             }
         }
         /// <summary>

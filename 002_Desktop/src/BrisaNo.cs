@@ -744,14 +744,9 @@ namespace Desktop
             // The Recent folder holds .lnk shortcuts. Each one is resolved through ShellShortcut
             // to its target below.
             string folder = Environment.GetFolderPath(Environment.SpecialFolder.Recent);
-            // a host that has no Recent folder, such as Mono, hides the menu
-            if (folder.Length == 0)
-            {
-                this.recentDocsMenu.Visible = false;
-                return;
-            }
-
-            string[] files = Directory.GetFiles(folder);
+            // a host that has no Recent folder, such as Mono, lists nothing, so the menu is
+            // hidden below
+            string[] files = folder.Length == 0 ? new string[0] : Directory.GetFiles(folder);
 
             // like the Explorer Recent behavior - we want access time but that is likely
             //  disabled, so using LastWriteTime to be as close as possible to the original.

@@ -425,13 +425,9 @@ namespace Norvolix.Support
 
         void MarkUploaded(IFSObject file)
         {
-            List<IFSObject> removed;
             lock (sync)
-            {
-                removed = filesToUpload.Remove(file.FullName);
                 uploaded.Add(file.FullName);
-            }
-            Changed(null, removed);
+            RemoveFromUpload(file.FullName);
         }
 
         void Report(Control owner, UploadProgressEventArgs e)
