@@ -54,9 +54,8 @@ namespace Desktop {
                 return;
             }
 
-            // Template name takes priority over Acct, and Acct over DefaultAcct. A template found
-            // only by id falls through to the other branches.
-            if (!string.IsNullOrEmpty(templateName)) {
+            // A template, found by name or id, takes priority over Acct, and Acct over DefaultAcct.
+            if (template != null) {
                 TemplateLibrary.Instance.SetSelected(template, true);
                 Credentials.Instance.CurrentUser = template.Account;
                 Configuration.SetPostParam("private_flag", template.Private ? "true" : "false" );
@@ -88,8 +87,7 @@ namespace Desktop {
             bool success = Program.Login(false);
             if (!success) {
                 if (genericError) {
-                    // Reached only when genericError is set. template can be null here if the
-                    // template was found by id, so this dereference would throw.
+                    // genericError with no template returned above, so a template was found.
                     if (string.IsNullOrEmpty(template.Account)) {
                         MessageBox.Show(@"Login failed. No account specified by the Template.",
                             Properties.Resources.DialogTitle);

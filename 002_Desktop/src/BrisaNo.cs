@@ -112,7 +112,7 @@ namespace Desktop
         protected override void OnFormClosing(FormClosingEventArgs e)
         {
             base.OnFormClosing(e);
-            e.Cancel = false;
+            e.Cancel = axUploaderCtrl1.UploadInProgress;
         }
 
         void multiAccountPicker_DropDownOpening(object sender, EventArgs e)
@@ -151,8 +151,8 @@ namespace Desktop
 
         void selectTemplateMenu_EnabledChanged(object sender, EventArgs e)
         {
-            this.selectTemplateMenu.BackColor = (this.Enabled) ? System.Drawing.Color.White : this.BackColor;
-            this.templateMenuToolStrip.BackColor = (this.Enabled) ? System.Drawing.Color.White : this.BackColor;
+            this.selectTemplateMenu.BackColor = (this.selectTemplateMenu.Enabled) ? System.Drawing.Color.White : this.BackColor;
+            this.templateMenuToolStrip.BackColor = (this.selectTemplateMenu.Enabled) ? System.Drawing.Color.White : this.BackColor;
         }
 
         private void editTemplates_Click(object sender, EventArgs e)
@@ -199,8 +199,8 @@ namespace Desktop
         private void selectTemplateMenu_DropDownItemClicked(object sender, ToolStripItemClickedEventArgs e)
         {
             ToolStripMenuItem tsmi = e.ClickedItem as ToolStripMenuItem;
-            // no change
-            if (tsmi == null || tsmi.Checked)
+            // no change; "Manage Templates" opens the editor through its own Click handler
+            if (tsmi == null || tsmi.Checked || tsmi.Text == "Manage Templates")
             {
                 return;
             }
@@ -424,10 +424,11 @@ namespace Desktop
 
         private void ShowUploadCompleteMessage(bool aborted)
         {
-            UploadCompleteDialog ucm = new UploadCompleteDialog(aborted);
-
-            // don't care about the return value since this is a plain Ok
-            ucm.ShowDialog();
+            using (UploadCompleteDialog ucm = new UploadCompleteDialog(aborted))
+            {
+                // don't care about the return value since this is a plain Ok
+                ucm.ShowDialog();
+            }
         }
         #endregion
 
@@ -1308,9 +1309,9 @@ namespace Desktop
                 p.Y = 20;
             }
 
-            // Clamped against the primary screen's working area. For example, a 1200-wide window
-            // on a 1024-wide area is cut to 1024 and moved to X = 0.
-            Rectangle r = System.Windows.Forms.Screen.PrimaryScreen.WorkingArea;
+            // Clamped against the working area of the screen the window is on. For example, a
+            // 1200-wide window on a 1024-wide area from X = 0 is cut to 1024 and moved to X = 0.
+            Rectangle r = System.Windows.Forms.Screen.FromPoint(p).WorkingArea;
 
             if (s.Width > r.Width)
                 s.Width = r.Width;
@@ -1318,11 +1319,11 @@ namespace Desktop
             if (s.Height > r.Height)
                 s.Height = r.Height;
 
-            if (p.X + s.Width > r.Width)
-                p.X = r.Width - s.Width;
+            if (p.X + s.Width > r.Right)
+                p.X = r.Right - s.Width;
 
-            if (p.Y + s.Height > r.Height)
-                p.Y = r.Height - s.Height;
+            if (p.Y + s.Height > r.Bottom)
+                p.Y = r.Bottom - s.Height;
 
             Location = p;
             Size = s;

@@ -429,9 +429,11 @@ namespace Desktop
 				xmlSerializer.Serialize(ms, Instance);
 				ms.Position = 0;
 				
-				// Encrypt
+				// Encrypt; nothing is written when that fails, so passwords never reach the disk in
+				// plain text.
 				XmlDocument xmlDoc = Credentials.Encrypt(ms, "Entries");
-				xmlDoc.Save(toPath);
+				if (xmlDoc != null)
+					xmlDoc.Save(toPath);
 				
 				ms.Close();
 			}
@@ -451,7 +453,7 @@ namespace Desktop
 		/// <param name="data">Good luck figuring this one out - when you call this
 		/// you have to wrap the xml in a stream, hence this parameter type.</param>
 		/// <param name="elementName">Name of the element in the stream XML to encode.</param>
-		/// <returns>XMLDoc encrypted from the stream XML.</returns>
+		/// <returns>XMLDoc encrypted from the stream XML, or null when it could not be encrypted.</returns>
 		private static XmlDocument Encrypt(System.IO.Stream data, string elementName)
 		{
 			// Load the passed XML file using it's name.
@@ -473,6 +475,7 @@ namespace Desktop
 			catch (Exception e)
 			{
 				Console.WriteLine(e.Message);
+				xmlDoc = null;
 			}
 			
 			return xmlDoc;

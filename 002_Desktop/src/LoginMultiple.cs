@@ -421,6 +421,7 @@ namespace Desktop
                 tb = PasswordTextBox(row);
                 tb.Text = lp.NewPassword;
             }
+            lp.Dispose();
         }
 
         void okButton_Click(Object sender, EventArgs e)
@@ -480,7 +481,9 @@ namespace Desktop
             for (Int32 i = 0; i < controlsPerRow; i++)
             {
                 // Each removal shifts the next control down into firstIndex.
+                Control removed = tableLayoutPanel1.Controls[firstIndex];
                 tableLayoutPanel1.Controls.RemoveAt(firstIndex);
+                removed.Dispose();
             }
 
             tableLayoutPanel1.RowStyles.RemoveAt(lastRow);
@@ -536,6 +539,7 @@ namespace Desktop
         {
             FacebookHelp fbh = new FacebookHelp();
             fbh.ShowDialog(this);
+            fbh.Dispose();
         }
 
         protected override void Dispose(Boolean disposing)

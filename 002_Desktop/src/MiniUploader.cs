@@ -27,6 +27,7 @@ namespace Desktop
         }
         protected override void OnFormClosed(FormClosedEventArgs e)
         {
+            FileBrowserController.Instance.UploadProgress -= TheController_UploadProgress;
             base.OnFormClosed(e);
         }
         protected override void OnFormClosing(FormClosingEventArgs e)
@@ -83,7 +84,10 @@ namespace Desktop
         }
         private void StartProgramAnimation()
         {
-            // A new timer is created on each call. Its Tag holds the frame counter, starting at 0.
+            // A new timer is created on each call, and the previous one is let go. Its Tag holds
+            // the frame counter, starting at 0.
+            if (this.animator != null)
+                this.animator.Dispose();
             this.animator = new Timer();
             this.animator.Tag = 0;
             this.animator.Tick += new EventHandler(UploadingFileTicker_Tick);

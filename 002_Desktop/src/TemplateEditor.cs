@@ -288,6 +288,9 @@ namespace Desktop
         /// </summary>
         protected override void OnClosing(CancelEventArgs e)
 		{
+			// A close that validation cancelled keeps the window open and editing.
+			if ( e.Cancel )
+				return;
 			// force update
 			TemplateLibrary.Instance.SetSelectedForEdit( null, true );
 			RemoveEventHandlers();

@@ -137,8 +137,8 @@ namespace Desktop
             if (UberDocument.ForSale)
             {
                 writer.WriteStartElement("ForSale");
-                writer.WriteElementString("Price", UberDocument.Document.StoreSettings.Price.ToString());
-                writer.WriteElementString("ListPrice", UberDocument.Document.StoreSettings.ListPrice.ToString());
+                writer.WriteElementString("Price", XmlConvert.ToString(UberDocument.Document.StoreSettings.Price));
+                writer.WriteElementString("ListPrice", XmlConvert.ToString(UberDocument.Document.StoreSettings.ListPrice));
                 writer.WriteElementString("DownloadSetting", ((int)UberDocument.AllowableDownloads).ToString());
                 writer.WriteElementString("PreviewSetting", ((int)UberDocument.Document.StoreSettings.RestrictionType).ToString());
                 writer.WriteElementString("MaxPagesSpec", UberDocument.Document.StoreSettings.MaxPages.ToString());
@@ -399,6 +399,8 @@ namespace Desktop
                 // template that is about to disappear.
                 if (t == SelectedTemplate)
                     SetSelected(SelectedTemplate, false);
+                if (t == SelectedForEditTemplate)
+                    SetSelectedForEdit(SelectedForEditTemplate, false);
                 TemplateDict.Remove(t.Id);
             }
         }

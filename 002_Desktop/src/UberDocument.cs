@@ -75,8 +75,8 @@ namespace Desktop
 
 		public static UberDocument Clone(string fullPath, UberDocument old)
 		{			
-			// Passes the old Document itself, so the clone shares it with the original.
-			UberDocument doc = new InternalUberDocument(fullPath, old.Document, old.Collections, old.Document.AccessType == AccessTypes.PRIVATE);
+			// The clone gets its own copy of the old Document, so neither sees the other's edits.
+			UberDocument doc = new InternalUberDocument(fullPath, old.Document.Clone(), old.Collections, old.Document.AccessType == AccessTypes.PRIVATE);
 			doc.ForSale = old.ForSale;
 			doc.AllowableDownloads = old.AllowableDownloads;
 			return doc;

@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.ComponentModel;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -119,6 +121,16 @@ namespace BrisaNo.Tests
             return path;
         }
 
+        /// <summary>
+        /// Closes a main window and detaches what it left subscribed to the controller.
+        /// </summary>
+        static void CloseMainWindow(Desktop.BrisaNo window)
+        {
+            window.Close();
+            DesktopFixture.Detach(FileBrowserController.Instance, "UploadProgress");
+            DesktopFixture.Detach(FileBrowserController.Instance.FilesToUploadSet, "FSObjectSelectionChanged");
+        }
+
         static void SelectOnly(string path)
         {
             FSObjectSet queue = FileBrowserController.Instance.FilesToUploadSet;
@@ -168,6 +180,17 @@ namespace BrisaNo.Tests
             Assert.Equal("alice", Credentials.Instance.CurrentUser);
             Assert.Equal("alice-pw", Credentials.Instance.CurrentPassword);
 
+            // A key store that can't be written leaves the store as it was, with no plain passwords.
+            string keys = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), ".mono", "keypairs");
+            Directory.Move(keys, keys + ".aside");
+            File.WriteAllText(keys, "");
+            Credentials.Instance["dave"] = "dave-pw";
+            Credentials.Instance.Save();
+            File.Delete(keys);
+            Directory.Move(keys + ".aside", keys);
+            Assert.DoesNotContain("dave-pw", File.ReadAllText(store));
+            Credentials.Instance.Remove("dave");
+
             File.WriteAllText(store, "<not encrypted");
             ResetCredentials();
             Assert.False(Credentials.Initialize(Program.AppDataPath, Program.RegistryRootPath));
@@ -214,7 +237,11 @@ namespace BrisaNo.Tests
             Assert.True(library.Add(template));
             Assert.False(library.Add(new DocumentTemplate("quarterly")));
             Assert.False(library.SetTemplateName(template, "a/b"));
+            // Prices are written the same way whatever the user's number format.
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
             library.Save();
+            CultureInfo.CurrentCulture = culture;
 
             DocumentTemplate read = SavedTemplate("Quarterly");
             Assert.Equal(new object[] { template.Id, "alice", true, "Figures", "Business", "Finance", "q3, money", true, DownloadAndDRMTypes.PdfAndOriginal },
@@ -254,6 +281,21 @@ namespace BrisaNo.Tests
         }
 
         [Fact]
+        public void AutoModeUploadsWithATemplateFoundByIdAndLeavesTheTemplateAsItWas()
+        {
+            Credentials.Instance["bob"] = "bob-pw";
+            DocumentTemplate template = new DocumentTemplate("Monthly");
+            template.Account = "bob";
+            template.Private = false;
+            TemplateLibrary.Instance.Add(template);
+            NewFile("monthly.txt");
+            Assert.Equal(0, TestSupport.CloseMessageBoxes(() => RunAutoMode("/Auto", "/TI", template.Id.ToString(), "monthly.txt")));
+            Assert.Equal("2", (string)StoredDocument("monthly.txt").Attribute("user"));
+            Assert.Equal(AccessTypes.Public, template.UberDocument.Document.AccessType);
+            TemplateLibrary.Instance.Remove(template);
+        }
+
+        [Fact]
         public void AutoModeWithATemplateAndNoFilesEditsTheTemplate()
         {
             DocumentTemplate template = new DocumentTemplate("Weekly");
@@ -278,6 +320,75 @@ namespace BrisaNo.Tests
             Assert.Equal("Week by week", read.Description);
             Assert.Equal("weekly, plans", DocumentLibrary.TagsString(read));
             TemplateLibrary.Instance.Remove(template);
+        }
+
+        [Fact]
+        public void TemplateEditorKeepsEditingWhenValidationCancelsTheClose()
+        {
+            DocumentTemplate template = new DocumentTemplate("Hourly");
+            TemplateLibrary.Instance.Add(template);
+            TemplateLibrary.Instance.SetSelectedForEdit(template, true);
+            using (TemplateEditor editor = new TemplateEditor())
+            {
+                editor.Show();
+                // .NET starts a close with Cancel set when the active box fails validation.
+                typeof(TemplateEditor).GetMethod("OnClosing", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(editor, new object[] { new CancelEventArgs(true) });
+                Assert.Same(template, TemplateLibrary.Instance.SelectedForEditTemplate);
+                editor.Controls.Find("descriptionTextBox", true)[0].Text = "Hour by hour";
+                editor.Close();
+            }
+            Assert.Equal("Hour by hour", SavedTemplate("Hourly").UberDocument.Document.Description);
+            TemplateLibrary.Instance.Remove(template);
+        }
+
+        [Fact]
+        public void AClosedProgressWindowNoLongerFollowsTheUpload()
+        {
+            MiniUploader window = new MiniUploader();
+            window.Show();
+            window.Close();
+            Delegate handlers = (Delegate)typeof(FileBrowserController).GetField("UploadProgress", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(FileBrowserController.Instance);
+            Assert.DoesNotContain(window, handlers.GetInvocationList().Select(h => h.Target));
+        }
+
+        [Fact]
+        public void ManageTemplatesInTheTemplateMenuKeepsTheSelectedTemplate()
+        {
+            DocumentTemplate template = new DocumentTemplate("Daily");
+            TemplateLibrary.Instance.Add(template);
+            using (Desktop.BrisaNo window = new Desktop.BrisaNo())
+            {
+                window.Show();
+                TemplateLibrary.Instance.SetSelected(template, true);
+                ToolStripDropDownItem menu = (ToolStripDropDownItem)typeof(Desktop.BrisaNo).GetField("selectTemplateMenu", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(window);
+                Timer timer = new Timer { Interval = 50 };
+                timer.Tick += delegate
+                {
+                    foreach (TemplateEditor editor in Application.OpenForms.OfType<TemplateEditor>().ToList())
+                        editor.Close();
+                };
+                timer.Start();
+                menu.DropDownItems[menu.DropDownItems.Count - 1].PerformClick();
+                timer.Dispose();
+                Assert.Same(template, TemplateLibrary.Instance.SelectedTemplate);
+                CloseMainWindow(window);
+            }
+            TemplateLibrary.Instance.Remove(template);
+        }
+
+        [Fact]
+        public void MainWindowStaysOpenWhileAnUploadRuns()
+        {
+            FieldInfo inProgress = typeof(FileBrowserController).GetField("uploadInProgress", BindingFlags.Instance | BindingFlags.NonPublic);
+            using (Desktop.BrisaNo window = new Desktop.BrisaNo())
+            {
+                window.Show();
+                inProgress.SetValue(FileBrowserController.Instance, true);
+                Assert.Equal(1, TestSupport.CloseMessageBoxes(window.Close));
+                inProgress.SetValue(FileBrowserController.Instance, false);
+                Assert.True(window.Visible);
+                CloseMainWindow(window);
+            }
         }
 
         [Fact]
@@ -309,10 +420,8 @@ namespace BrisaNo.Tests
                 Assert.Same(listPrice, window.ActiveControl);
                 Assert.Equal("", errors.GetError(price));
                 Assert.Equal(4.99f, uber.Document.StoreSettings.Price);
-                window.Close();
+                CloseMainWindow(window);
             }
-            DesktopFixture.Detach(FileBrowserController.Instance, "UploadProgress");
-            DesktopFixture.Detach(FileBrowserController.Instance.FilesToUploadSet, "FSObjectSelectionChanged");
             FileBrowserController.Instance.RemoveFromUpload(path);
         }
 

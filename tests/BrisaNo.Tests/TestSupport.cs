@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading;
@@ -65,6 +66,28 @@ namespace BrisaNo.Tests
         public static IEnumerable<XElement> StoredDocuments(SiteServer site)
         {
             return XElement.Load(Path.Combine(site.StorePath, "state.xml")).Elements("document");
+        }
+
+        /// <summary>
+        /// Runs the action, closing each message box it shows, and returns how many it showed.
+        /// </summary>
+        public static int CloseMessageBoxes(Action action)
+        {
+            int shown = 0;
+            using (System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 50 })
+            {
+                timer.Tick += delegate
+                {
+                    foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToList())
+                    {
+                        shown++;
+                        box.Close();
+                    }
+                };
+                timer.Start();
+                action();
+            }
+            return shown;
         }
 
         /// <summary>

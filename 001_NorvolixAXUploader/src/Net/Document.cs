@@ -40,6 +40,18 @@ namespace Norvolix.Net
         public DocumentStore StoreSettings { get; set; }
 
         /// <summary>
+        /// A copy with its own tag list and sale settings.
+        /// </summary>
+        public Document Clone()
+        {
+            Document copy = (Document)MemberwiseClone();
+            copy.tagList = new List<string>(tagList);
+            if (StoreSettings != null)
+                copy.StoreSettings = StoreSettings.Clone();
+            return copy;
+        }
+
+        /// <summary>
         /// Uploads the file for Service.User. Returns the site's document, or null after
         /// raising Error. The flag is ignored.
         /// </summary>
@@ -157,6 +169,11 @@ namespace Norvolix.Net
         public int MaxPages { get; set; }
         public int MaxPercentage { get; set; }
         public string PageRange { get; set; }
+
+        public DocumentStore Clone()
+        {
+            return (DocumentStore)MemberwiseClone();
+        }
     }
 
     /// <summary>
