@@ -98,7 +98,7 @@ namespace Norvolix.AXUploader
             using (Graphics graphics = Graphics.FromImage(bitmap))
             {
                 if (renderer == null)
-                    ControlPaint.DrawMixedCheckBox(graphics, bounds, ButtonState.Normal);
+                    ControlPaint.DrawCheckBox(graphics, bounds, ButtonState.Normal);
                 else
                 {
                     renderer.SetParameters(VisualStyleElement.Button.CheckBox.UncheckedNormal);
@@ -110,7 +110,7 @@ namespace Norvolix.AXUploader
 
                 // Checked.
                 if (renderer == null)
-                    ControlPaint.DrawMixedCheckBox(graphics, bounds, ButtonState.Checked);
+                    ControlPaint.DrawCheckBox(graphics, bounds, ButtonState.Checked);
                 else
                 {
                     renderer.SetParameters(VisualStyleElement.Button.CheckBox.CheckedNormal);
@@ -121,7 +121,7 @@ namespace Norvolix.AXUploader
 
                 // Indeterminate.
                 if (renderer == null)
-                    ControlPaint.DrawMixedCheckBox(graphics, bounds, ButtonState.Pushed);
+                    ControlPaint.DrawMixedCheckBox(graphics, bounds, ButtonState.Checked);
                 else
                 {
                     renderer.SetParameters(VisualStyleElement.Button.CheckBox.MixedNormal);
@@ -140,6 +140,7 @@ namespace Norvolix.AXUploader
                 // Uploaded, the last state, shows no check box either.
                 StateImageList.Images.Add(new Bitmap(clearbitmap), Color.Transparent);
             }
+            stateImageListInitialized = true;
         }
         /// <summary>
         /// Determines the height of a tree node's item.

@@ -116,6 +116,7 @@ namespace Norvolix.AXUploader
 
 			//fill the header rect
 			e.Graphics.FillRectangle(headerBrush, headerBounds);
+			headerBrush.Dispose();
 			
 			//draw the title string
 			using (StringFormat sf = new StringFormat())
@@ -187,7 +188,8 @@ namespace Norvolix.AXUploader
 						LightenColor(backgroundColor.G, 0.3f), 
 						LightenColor(backgroundColor.B, 0.3f));
 				}
-				e.Graphics.FillRectangle(new SolidBrush(backgroundColor), e.Bounds);
+				using (Brush backgroundBrush = new SolidBrush(backgroundColor))
+					e.Graphics.FillRectangle(backgroundBrush, e.Bounds);
 			}
 			else
 			{
