@@ -112,6 +112,7 @@ namespace Desktop
         protected override void OnFormClosing(FormClosingEventArgs e)
         {
             base.OnFormClosing(e);
+            // Closes whatever validation found, but not while an upload runs (see OnClosing).
             e.Cancel = axUploaderCtrl1.UploadInProgress;
         }
 
