@@ -361,15 +361,7 @@ namespace BrisaNo.Tests
                 window.Show();
                 TemplateLibrary.Instance.SetSelected(template, true);
                 ToolStripDropDownItem menu = (ToolStripDropDownItem)typeof(Desktop.BrisaNo).GetField("selectTemplateMenu", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(window);
-                Timer timer = new Timer { Interval = 50 };
-                timer.Tick += delegate
-                {
-                    foreach (TemplateEditor editor in Application.OpenForms.OfType<TemplateEditor>().ToList())
-                        editor.Close();
-                };
-                timer.Start();
-                menu.DropDownItems[menu.DropDownItems.Count - 1].PerformClick();
-                timer.Dispose();
+                Assert.Equal(1, TestSupport.CloseForms(f => f is TemplateEditor, menu.DropDownItems[menu.DropDownItems.Count - 1].PerformClick));
                 Assert.Same(template, TemplateLibrary.Instance.SelectedTemplate);
                 CloseMainWindow(window);
             }

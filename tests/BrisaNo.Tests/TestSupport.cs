@@ -73,15 +73,23 @@ namespace BrisaNo.Tests
         /// </summary>
         public static int CloseMessageBoxes(Action action)
         {
+            return CloseForms(f => f.GetType().Name == "MessageBoxForm", action);
+        }
+
+        /// <summary>
+        /// Runs the action, closing each form it shows that matches, and returns how many it closed.
+        /// </summary>
+        public static int CloseForms(Func<Form, bool> matches, Action action)
+        {
             int shown = 0;
             using (System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 50 })
             {
                 timer.Tick += delegate
                 {
-                    foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToList())
+                    foreach (Form form in Application.OpenForms.Cast<Form>().Where(matches).ToList())
                     {
                         shown++;
-                        box.Close();
+                        form.Close();
                     }
                 };
                 timer.Start();
