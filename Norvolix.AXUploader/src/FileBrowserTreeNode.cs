@@ -104,9 +104,9 @@ namespace Norvolix.AXUploader
                 this.loadingTimer.Stop();
                 loadingTimer = null;
             }
-            foreach (IFSTreeNode fsTreeNode in items)
+            foreach (IFSTreeNode childItem in items)
             {
-                FileBrowserTreeNode child = new FileBrowserTreeNode(fsTreeNode);
+                FileBrowserTreeNode child = new FileBrowserTreeNode(childItem);
                 Nodes.Add(child);
             }
         }

@@ -47,7 +47,7 @@ namespace Norvolix.AXUploader
 
                 UpdateExtendedStyles();
                 if (!XShellAPI.IsWinXP)
-                    SendMessage(this.Handle, TVM_SETBKCOLOR, (int)IntPtr.Zero, ColorTranslator.ToWin32(this.BackColor));
+                    SendMessage(this.Handle, TVM_SETBKCOLOR, 0, ColorTranslator.ToWin32(this.BackColor));
             }
         }
 
@@ -193,11 +193,11 @@ namespace Norvolix.AXUploader
                 // The abort request goes to the controller first; the collapse then runs on a
                 // short timer, after this click has finished being handled.
                 browserController.ExpandAbort(expandInProgress);
-                System.Windows.Forms.Timer timer1 = new System.Windows.Forms.Timer();
-                timer1.Tick += new EventHandler(AbortExpand);
-                timer1.Interval = 10;
-                timer1.Tag = parentNode;
-                timer1.Start();
+                System.Windows.Forms.Timer collapseTimer = new System.Windows.Forms.Timer();
+                collapseTimer.Tick += new EventHandler(AbortExpand);
+                collapseTimer.Interval = 10;
+                collapseTimer.Tag = parentNode;
+                collapseTimer.Start();
                 return;
             }
 

@@ -38,8 +38,7 @@ namespace Norvolix.AXUploader
                 this.checkState = value;
                 // The enum value doubles as the index into the state image list, so the enum order
                 // must match the image order.
-                int newIndex = (int)value;
-                this.StateImageIndex = newIndex;
+                this.StateImageIndex = (int)value;
             }
         }
 

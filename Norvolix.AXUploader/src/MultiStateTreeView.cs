@@ -28,8 +28,7 @@ namespace Norvolix.AXUploader
 
         protected override void OnKeyDown(KeyEventArgs e)
         {
-            Keys keyCode = e.KeyCode;
-            if (keyCode == Keys.Space)
+            if (e.KeyCode == Keys.Space)
             {
                 if (this.SelectedNode != null && this.StateImageList != null)
                 {
@@ -62,9 +61,9 @@ namespace Norvolix.AXUploader
         /// </summary>
         protected virtual void OnMultiStateCheck(TreeNode node, TreeViewAction action)
         {
-            TreeViewCancelEventArgs args1 = new TreeViewCancelEventArgs(node, false, action);
-            this.OnBeforeCheck(args1);
-            if (!args1.Cancel)
+            TreeViewCancelEventArgs beforeCheckArgs = new TreeViewCancelEventArgs(node, false, action);
+            this.OnBeforeCheck(beforeCheckArgs);
+            if (!beforeCheckArgs.Cancel)
             {
                 MultiStateTreeNode origNode = node as MultiStateTreeNode;
                 if (origNode != null)
@@ -150,8 +149,7 @@ namespace Norvolix.AXUploader
             if (!heightInfoInitialized)
             {
                 TreeNode node = null;
-                int count = Nodes.Count;
-                if (count == 0)
+                if (Nodes.Count == 0)
                 {
                     // An empty tree has no row to measure, so a throwaway node is added and then
                     // removed by the Clear below, leaving the tree empty again.
@@ -217,12 +215,12 @@ namespace Norvolix.AXUploader
         /// </summary>
         public void AdjustToExactHeight()
         {
-            int overflow = this.ClientRectangle.Height - this.HeaderHeight;
+            int spaceForRows = this.ClientRectangle.Height - this.HeaderHeight;
             int rowHeight = this.RowHeight;
             // Example: a client height of 200, header 2 and rows of 18 leave 198 % 18 = 0, so
             // nothing changes; with a client height of 210 the remainder is 10, more than half a
             // row, so 8 pixels are added.
-            int overflowRemainder = overflow % rowHeight;
+            int overflowRemainder = spaceForRows % rowHeight;
             if (overflowRemainder > 0)
             {
                 int add = 0;

@@ -101,8 +101,6 @@ namespace Norvolix.AXUploader
 			//	render a gray rectangle for the header
 			Brush headerBrush = new SolidBrush(headerColor);
 			Rectangle headerBounds = e.Bounds;
-			headerBounds.X = headerBounds.X+0;
-			headerBounds.Y = headerBounds.Y;
 			headerBounds.Width -= 1;
 			headerBounds.Height -= 2;
 
@@ -249,11 +247,11 @@ namespace Norvolix.AXUploader
 		/// </summary>
 		public void AdjustToExactHeight()
 		{
-			int spaceForgingServiceRows = ( this.ClientRectangle.Height - this.HeaderHeight );
+			int spaceForRows = ( this.ClientRectangle.Height - this.HeaderHeight );
 
 			int rh = RowHeight;
 
-			int remainder = spaceForgingServiceRows % rh;
+			int remainder = spaceForRows % rh;
 
 			if (remainder > 0)
 			{
@@ -717,7 +715,7 @@ namespace Norvolix.AXUploader
 
 		private string TruncateText(string text, int width)
 		{
-			Norvolix.Support.StringTruncator.MesaureWidth mw =
+			Norvolix.Support.StringTruncator.MeasureWidth mw =
 				delegate(string t)
 				{
 					return TextRenderer.MeasureText(t, Font).Width;

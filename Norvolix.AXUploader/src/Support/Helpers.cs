@@ -50,13 +50,13 @@ namespace Norvolix.Support
 
     public static class StringTruncator
     {
-        public delegate int MesaureWidth(string text);
+        public delegate int MeasureWidth(string text);
 
         /// <summary>
         /// Returns the text if it fits, else its longest prefix that fits with the ellipsis, else
         /// the ellipsis alone.
         /// </summary>
-        public static string ForceToFit(string text, MesaureWidth measure, int width, string ellipsis)
+        public static string ForceToFit(string text, MeasureWidth measure, int width, string ellipsis)
         {
             if (string.IsNullOrEmpty(text) || measure(text) <= width)
                 return text;
