@@ -25,7 +25,7 @@ namespace Desktop
             // create the mini-uploader form
             TheWindow = new MiniUploader();
             
-            TheWindow.FormClosed += mu_FormClosed;
+            TheWindow.FormClosed += TheWindow_FormClosed;
             
             // set up tray icon
             InitNotify();
@@ -72,7 +72,7 @@ namespace Desktop
             base.Dispose(disposing);
         }
         
-        private void mu_FormClosed(object sender, FormClosedEventArgs e)
+        private void TheWindow_FormClosed(object sender, FormClosedEventArgs e)
         {
             ExitThread();
         }

@@ -23,10 +23,9 @@ namespace Desktop {
 
             // True when a template was asked for by name or id. It means a missing template is an
             // error and login failures blame the template.
-            bool genericError = ((string)Program.ApplicationOptions["TN"] != null) ||
+            bool templateRequested = (Program.ApplicationOptions["TN"] != null) ||
                 ((int)Program.ApplicationOptions["TI"] != 0);
 
-            bool? defAcct = (Program.ApplicationOptions["Acct"] != null) ? false : (bool?)Program.ApplicationOptions["DefaultAcct"];
             int parameterCount = Program.ApplicationOptions.Parameters.Count;
 
             // A template with no files means "edit this template".
@@ -40,7 +39,7 @@ namespace Desktop {
                 return;
             }
 
-            if ((template == null) && (genericError)) {
+            if ((template == null) && (templateRequested)) {
                 if (!string.IsNullOrEmpty(templateName)) {
                     MessageBox.Show(
                         string.Format("Template \"{0}\" could not be found.", templateName),
@@ -61,8 +60,7 @@ namespace Desktop {
                 Configuration.SetPostParam("private_flag", template.Private ? "true" : "false" );
             }
             else if (Program.ApplicationOptions["Acct"] != null) {
-                string usr = (string)Program.ApplicationOptions["Acct"];
-                Credentials.Instance.CurrentUser = usr;
+                Credentials.Instance.CurrentUser = (string)Program.ApplicationOptions["Acct"];
             }
             else if ((bool)Program.ApplicationOptions["DefaultAcct"]) {
                 if (string.IsNullOrEmpty(Credentials.Instance.CurrentUser)) {
@@ -84,10 +82,9 @@ namespace Desktop {
                 return;
             }
 
-            bool success = Program.Login(false);
-            if (!success) {
-                if (genericError) {
-                    // genericError with no template returned above, so a template was found.
+            if (!Program.Login(false)) {
+                if (templateRequested) {
+                    // templateRequested with no template returned above, so a template was found.
                     if (string.IsNullOrEmpty(template.Account)) {
                         MessageBox.Show(@"Login failed. No account specified by the Template.",
                             Properties.Resources.DialogTitle);
@@ -105,8 +102,7 @@ namespace Desktop {
             }
 
             foreach (string item in Program.ApplicationOptions.Parameters) {
-                bool cont = FileBrowserController.AddToUpload(item);
-                if (!cont) {
+                if (!FileBrowserController.AddToUpload(item)) {
                     // preflight errors above don't get posted in the transaction; write them to the file when we know we've got a log file, i.e. we got this far
                     Program.CurrentUpload.LogPreflightError(item, message:"File not found");
                 }

@@ -8,7 +8,7 @@ namespace Desktop
 	public class CredentialsEventArgs : EventArgs
 	{
 		/// <summary>
-		/// Creates a CredentialsEventArgs following a CurrenUserChangedEvent.
+		/// Creates a CredentialsEventArgs following a CurrentUserChanged event.
 		/// </summary>
 		/// <param name="user">Current user.</param>
 		/// <param name="newPassword">Whether this user's password was the thing that changed.</param>

@@ -18,10 +18,10 @@ namespace Desktop {
             string fullpath = doc.FullPath;
 
             // Check for Paid content stuff
-            AccessTypes nac = AccessTypes.UrlOnly; // set to sentinel value
-            UberDocument ud = DocumentLibrary.Instance.SettingsFor(fullpath);
-            if (ud != null) {
-                nac = ud.Document.AccessType;
+            AccessTypes accessType = AccessTypes.UrlOnly; // set to sentinel value
+            UberDocument settings = DocumentLibrary.Instance.SettingsFor(fullpath);
+            if (settings != null) {
+                accessType = settings.Document.AccessType;
             }
 
             Norvolix.Net.Document d = null;
@@ -32,18 +32,17 @@ namespace Desktop {
                 Program.SuspendErrorLogging = true;
 
                 for (int i = 1; i <= maxTries; i++) {
-                    string dispPath = fullpath;
                     if (i == maxTries) {
                         Program.SuspendErrorLogging = false;
                     }
 
-                    if (ud != null && ud.ForSale) {
+                    if (settings != null && settings.ForSale) {
                         d = Norvolix.Net.Document.UploadPaidContent(
-                                dispPath,
-                                nac, 0, null, ud.AllowableDownloads, false);
+                                fullpath,
+                                accessType, 0, null, settings.AllowableDownloads, false);
                     }
                     else {
-                        d = Norvolix.Net.Document.Upload(dispPath, nac, false);
+                        d = Norvolix.Net.Document.Upload(fullpath, accessType, false);
                     }
                     // A null document or a zero id counts as a failed attempt and triggers the
                     // retry.
@@ -62,7 +61,7 @@ namespace Desktop {
             }
             else {
                 bool newPaid = false;
-                if ((nac == AccessTypes.UrlOnly) && (ud != null && ud.ForSale)
+                if ((accessType == AccessTypes.UrlOnly) && (settings != null && settings.ForSale)
                     && (d.AccessType == AccessTypes.Public)) {
                     newPaid = true;
                 }

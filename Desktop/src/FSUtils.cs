@@ -49,7 +49,7 @@ namespace Desktop
 			// For C:\docs\a.pdf this gives C:\docs\a.<ticks>.pdf, next to the original.
 			string newName = string.Format("{0}\\{1}.{2}{3}", directoryName, fileName, now.Ticks.ToString(), extension);
 
-			bool delete_failed = false;
+			bool moveFailed = false;
 			
 			// Move safely to backup
 			try
@@ -58,11 +58,11 @@ namespace Desktop
 			}
 			catch( Exception )
 			{
-				delete_failed = true;
+				moveFailed = true;
 			}
 			
 			// If the move failed, try to delete the original file directly.
-			if ( delete_failed )
+			if ( moveFailed )
 			{
 				try
 				{
@@ -73,7 +73,7 @@ namespace Desktop
 
 			// True means the move failed, whether or not the delete then worked; delete errors are
 			// swallowed.
-			return delete_failed;
+			return moveFailed;
 		}
 	}
 }
