@@ -283,7 +283,7 @@ namespace Desktop
             this.myDocsToolStripButton1.Size = new System.Drawing.Size(161, 20);
             this.myDocsToolStripButton1.Text = "My Documents on Norvolix";
             this.myDocsToolStripButton1.ToolTipText = "Takes you to your My Documents page on Norvolix.com";
-            this.myDocsToolStripButton1.Click += new System.EventHandler(this.toolStripButton1_Click);
+            this.myDocsToolStripButton1.Click += new System.EventHandler(this.myDocsToolStripButton1_Click);
             // 
             // label2
             // 

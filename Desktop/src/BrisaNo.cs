@@ -27,18 +27,18 @@ namespace Desktop
         /// </summary>
         private class SuspendStateChanged : IDisposable
         {
-            private BrisaNo su;
+            private BrisaNo owner;
 
-            public SuspendStateChanged(BrisaNo su)
+            public SuspendStateChanged(BrisaNo owner)
             {
-                this.su = su;
-                this.su.suspendCheckStateChanged = true;
+                this.owner = owner;
+                this.owner.suspendCheckStateChanged = true;
             }
 
             #region IDisposable Members
             public void Dispose()
             {
-                this.su.suspendCheckStateChanged = false;
+                this.owner.suspendCheckStateChanged = false;
             }
             #endregion
         }
@@ -90,13 +90,13 @@ namespace Desktop
             collectionsList.Width = 300;
 
             // The ids are cast to DownloadAndDRMTypes in ValueChanged_downloadOptionsPopupMenu, so
-            // they must match that enum. The display order does not depend on id order. Id 0 is
+            // they must match that enum. The display order does not depend on id order. Default is
             // what PopulateSellableFields sets for documents not for sale.
-            downloadOptionsPopupMenu.AddItem("Default", 0, true);
-            downloadOptionsPopupMenu.AddItem("Not downloadable", 4);
-            downloadOptionsPopupMenu.AddItem("Allow PDF downloads", 1);
-            downloadOptionsPopupMenu.AddItem("Allow PDF and original format downloads", 2);
-            downloadOptionsPopupMenu.AddItem("Readable in Adobe Digital Editions with DRM", 3);
+            downloadOptionsPopupMenu.AddItem("Default", (int)DownloadAndDRMTypes.Default, true);
+            downloadOptionsPopupMenu.AddItem("Not downloadable", (int)DownloadAndDRMTypes.NotDownloadable);
+            downloadOptionsPopupMenu.AddItem("Allow PDF downloads", (int)DownloadAndDRMTypes.Pdf);
+            downloadOptionsPopupMenu.AddItem("Allow PDF and original format downloads", (int)DownloadAndDRMTypes.PdfAndOriginal);
+            downloadOptionsPopupMenu.AddItem("Readable in Adobe Digital Editions with DRM", (int)DownloadAndDRMTypes.AdeDrm);
 
         }
 
@@ -147,7 +147,7 @@ namespace Desktop
 
             // True when a template is selected. The constructor then skips its own EnableControls
             // call, because DetailsAreaNewData has already set the controls.
-            return !(TemplateLibrary.Instance.SelectedTemplate == null);
+            return TemplateLibrary.Instance.SelectedTemplate != null;
         }
 
         void selectTemplateMenu_EnabledChanged(object sender, EventArgs e)
@@ -171,9 +171,6 @@ namespace Desktop
             // we really only care if a template has become selected
             if (e.Selected || e.Flavor == (DocumentTemplateEventArgs.TransitionFlavor.FromSelectedToNull))
             {
-                DocumentTemplate t = e.Template;
-                bool selected = e.Selected;
-
                 DetailsAreaNewData();
             }
         }
@@ -468,7 +465,7 @@ namespace Desktop
 
             this.downloadOptionsPopupMenu.ValueChanged += this.ValueChanged_downloadOptionsPopupMenu;
             this.previewOptionsControl.ValueChanged_Option += this.ValueChanged_previewOptionsPopup;
-            this.previewOptionsControl.ValueChanged_ExtraInfo += this.ValuseChanged_previewOptionsExtraInfo;
+            this.previewOptionsControl.ValueChanged_ExtraInfo += this.ValueChanged_previewOptionsExtraInfo;
 
             // file browser events
             FileBrowserController.Instance.FilesToUploadSet.FSObjectSelectionChanged += this.FilesToUploadSet_SelectionChanged;
@@ -566,7 +563,7 @@ namespace Desktop
             this.detailsAreaModel.SetAllowableDownloads((DownloadAndDRMTypes)e.Id);
         }
 
-        void ValuseChanged_previewOptionsExtraInfo(object sender, CancelEventArgs e)
+        void ValueChanged_previewOptionsExtraInfo(object sender, CancelEventArgs e)
         {
             string errorMessage;
             e.Cancel = !this.detailsAreaModel.SetPreviewExtraInfo(this.previewOptionsControl.ExtraInfo, out errorMessage);
@@ -576,7 +573,7 @@ namespace Desktop
 
         void ValueChanged_previewOptionsPopup(object sender, PopupMenuValueChangedEventArgs e)
         {
-            this.detailsAreaModel.SetPreviewOption((PageRestrictionTypes)this.previewOptionsControl.ValueId);
+            this.detailsAreaModel.SetPreviewOption(this.previewOptionsControl.ValueId);
         }
 
         void AddValidationHooks(Control parent)
@@ -717,7 +714,7 @@ namespace Desktop
             {
                 // Only without a template. With one, RefreshCollectionsListUI sets the list up for
                 // the template's account.
-                collectionsList.SetupForAccount(Credentials.Instance.CurrentUser, (ICollection<int>)null, (ICollection<int>)null);
+                collectionsList.SetupForAccount(Credentials.Instance.CurrentUser, null, null);
             }
         }
 
@@ -1107,13 +1104,13 @@ namespace Desktop
             }
             else
             {
-                // Not for sale: fields return to 0, no page restriction, and download id 0, the
-                // "Default" entry.
+                // Not for sale: fields return to 0, no page restriction, and the "Default" download
+                // entry.
                 this.priceTextBox.Text = "0";
                 this.listPriceTextBox.Text = "0";
                 previewOptionsControl.Reset();
                 previewOptionsControl.ValueId = PageRestrictionTypes.None;
-                downloadOptionsPopupMenu.ValueId = 0;
+                downloadOptionsPopupMenu.ValueId = (int)DownloadAndDRMTypes.Default;
                 
             }
         }
@@ -1133,7 +1130,7 @@ namespace Desktop
 
                 if (string.IsNullOrEmpty(settings.targetAccount))
                 {
-                    this.accountChangedWarning.Text = string.Format("(Warning, no account specified)");
+                    this.accountChangedWarning.Text = "(Warning, no account specified)";
                     this.accountChangedWarning.Visible = true;
                 }
                 else if (!string.Equals(Credentials.Instance.CurrentUser, settings.targetAccount))
@@ -1290,7 +1287,7 @@ namespace Desktop
             Properties.Settings.Default.Save();
         }
 
-        private void SantizeWindowPosition()
+        private void SanitizeWindowPosition()
         {
             Point p = Location;
             Size s = Size;
@@ -1330,7 +1327,7 @@ namespace Desktop
             Size = s;
         }
 
-        private Size SantizeWindowSize(int w, int h)
+        private Size SanitizeWindowSize(int w, int h)
         {
             Rectangle r = Screen.GetWorkingArea(this);
             w = Math.Min(w, r.Width);
@@ -1351,7 +1348,6 @@ namespace Desktop
             // A value with fewer than five comma-separated fields throws IndexOutOfRangeException
             // when index 4 is read.
             string[] windowPosition = windowPos.Split(',');
-            string loc0 = windowPosition[0];
             string state = windowPosition[4];
             int x, y, w, h;
 
@@ -1381,7 +1377,7 @@ namespace Desktop
                     Size = new Size(w, h);
                 }
 
-                this.SantizeWindowPosition();
+                this.SanitizeWindowPosition();
 
                 // Form paints itself to the saved position, visibly appearing to 
                 //  move around a little until it gets to the desired spot during startup
@@ -1445,7 +1441,7 @@ namespace Desktop
             SetDescriptionLockState(!IsDescriptionFieldLockedOut, false);
         }
 
-        private void toolStripButton1_Click(object sender, EventArgs e)
+        private void myDocsToolStripButton1_Click(object sender, EventArgs e)
         {
             if (string.IsNullOrEmpty(Credentials.Instance.CurrentUser) ||
                 !Service.User.IsLoggedIn)

@@ -59,7 +59,6 @@ namespace Desktop {
         }
         [STAThread]
         static void Main(string[] args) {
-            string cmdLine = System.Environment.CommandLine;
             try {
                 // Any ArgumentException from parsing the options ends the program after the
                 // message box, before any window or service setup.
@@ -84,9 +83,9 @@ namespace Desktop {
             }
 
             // Run the app with standard window
-            BrisaNo su = new BrisaNo();
-            su.Load += new EventHandler(su_Load);
-            Application.Run(su);
+            BrisaNo mainWindow = new BrisaNo();
+            mainWindow.Load += new EventHandler(mainWindow_Load);
+            Application.Run(mainWindow);
         }
 
         private static void Init(string endPoint, string allowedTypes) {
@@ -139,19 +138,18 @@ namespace Desktop {
             if (!string.IsNullOrEmpty(errMessage)) {
                 // The message is deferred so startup, and the window or auto-mode loop, proceeds
                 // first.
-                OnDelay.VoidFunc final = delegate() {
+                OnDelay.InAMoment(delegate() {
                     MessageBox.Show(
                         string.Format("Unexpected error when starting Uploader. {0}", errMessage),
                         Properties.Resources.DialogTitle);
-                };
-                OnDelay.InAMoment(final);
+                });
             }
         }
 
         /// <summary>
         /// Paths given on the command line are queued once the main window has loaded.
         /// </summary>
-        static void su_Load(object sender, EventArgs e) {
+        static void mainWindow_Load(object sender, EventArgs e) {
             // When the app is launched, the command line parameters are checked
             if (ApplicationOptions.Parameters.Count > 0) {
                 foreach (string path in ApplicationOptions.Parameters) {
@@ -193,12 +191,11 @@ namespace Desktop {
                             if (LastError != null && LastError.Exception != null) {
                                 msg = LastError.Exception.Message;
                             }
-                            OnDelay.VoidFunc final = delegate() {
+                            OnDelay.InAMoment(delegate() {
                                 MessageBox.Show(
                                     string.Format("Login failed: {0}", msg),
                                     Properties.Resources.DialogTitle);
-                            };
-                            OnDelay.InAMoment(final);
+                            });
                         }
                     }
                 }

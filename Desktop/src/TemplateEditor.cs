@@ -98,11 +98,11 @@ namespace Desktop
             previewOptionsControl.ValueChanged_Option += previewOptionsControl_ValueChanged;
             // The ids are stored and cast to DownloadAndDRMTypes, so the menu order can differ
             // from the id order.
-            downloadOptionsPopupMenu.AddItem("Default", 0, true);
-            downloadOptionsPopupMenu.AddItem("Not downloadable", 4);
-            downloadOptionsPopupMenu.AddItem("Allow PDF downloads", 1);
-            downloadOptionsPopupMenu.AddItem("Allow PDF and original format downloads", 2);
-            downloadOptionsPopupMenu.AddItem("Readable in Adobe Digital Editions with DRM", 3);
+            downloadOptionsPopupMenu.AddItem("Default", (int)DownloadAndDRMTypes.Default, true);
+            downloadOptionsPopupMenu.AddItem("Not downloadable", (int)DownloadAndDRMTypes.NotDownloadable);
+            downloadOptionsPopupMenu.AddItem("Allow PDF downloads", (int)DownloadAndDRMTypes.Pdf);
+            downloadOptionsPopupMenu.AddItem("Allow PDF and original format downloads", (int)DownloadAndDRMTypes.PdfAndOriginal);
+            downloadOptionsPopupMenu.AddItem("Readable in Adobe Digital Editions with DRM", (int)DownloadAndDRMTypes.AdeDrm);
         }
         #endregion
 
@@ -360,9 +360,9 @@ namespace Desktop
             {
                 priceTextBox.Text = string.Empty;
                 listPriceTextBox.Text = string.Empty;
-                downloadOptionsPopupMenu.ValueId = 0;
+                downloadOptionsPopupMenu.ValueId = (int)DownloadAndDRMTypes.Default;
                 previewOptionsControl.Reset();
-                previewOptionsControl.ValueId = 0;
+                previewOptionsControl.ValueId = PageRestrictionTypes.None;
             }
             // Tag is "Save {0}to desktop", and the name includes its own trailing space. "Books"
             // gives Save "Books" to desktop, and no template gives Save to desktop.
