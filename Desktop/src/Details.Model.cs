@@ -271,11 +271,11 @@ namespace Desktop
             // Private and for-sale are compared against the first document. Any difference leaves
             // isPrivate or isForSale null, the mixed state.
             bool isPrivateAgreed = true;
-            bool privateFirstValue = true;
-            bool isPrivateFlag = false;
+            bool isFirstDocument = true;
+            bool firstIsPrivate = false;
             bool isStoreAgreed = true;
-            bool storeFirstValue = true;
-            bool isStoreFlag = false;
+            bool isFirstForSale = true;
+            bool firstIsForSale = false;
             // Store fields are compared only among documents for sale, against the first such
             // document. A -1, or null for PageRange, marks a field whose values differ. Example:
             // prices 5, 5 and 7 give Price -1.
@@ -303,19 +303,19 @@ namespace Desktop
                 tags.Add(doc.Document.TagList);
                 collectPrefs.Add(doc.Collections);
 
-                if (privateFirstValue)
+                if (isFirstDocument)
                 {
-                    isPrivateFlag = (doc.Document.AccessType == Norvolix.Net.AccessTypes.Private);
-                    isStoreFlag = doc.ForSale;
-                    privateFirstValue = false;
+                    firstIsPrivate = (doc.Document.AccessType == Norvolix.Net.AccessTypes.Private);
+                    firstIsForSale = doc.ForSale;
+                    isFirstDocument = false;
                 }
                 else
                 {
-                    if ((doc.Document.AccessType == Norvolix.Net.AccessTypes.Private) != isPrivateFlag)
+                    if ((doc.Document.AccessType == Norvolix.Net.AccessTypes.Private) != firstIsPrivate)
                     {
                         isPrivateAgreed = false;
                     }
-                    if (doc.ForSale != isStoreFlag)
+                    if (doc.ForSale != firstIsForSale)
                     {
                         isStoreAgreed = false;
                     }
@@ -323,9 +323,9 @@ namespace Desktop
                 if (doc.ForSale)
                 {
                     Norvolix.Net.DocumentStore storeSettings = doc.Document.StoreSettings;
-                    if (storeFirstValue)
+                    if (isFirstForSale)
                     {
-                        storeFirstValue = false;
+                        isFirstForSale = false;
                         currPrice = storeSettings.Price;
                         currListPrice = storeSettings.ListPrice;
                         currDownloadType = doc.AllowableDownloads;
@@ -369,14 +369,14 @@ namespace Desktop
             }
             string category = "";
             {
-                FuzzyIntersection<string>.Result<string> catFuzIntSct = FuzzyIntersection<string>.Do(cats);
+                FuzzyIntersection<string>.Result<string> categoryResult = FuzzyIntersection<string>.Do(cats);
                 // Each file contributes a one-item category list, so agreement means one shared
                 // item and no remainder.
-                if (catFuzIntSct.Intersection.Count == 1 && catFuzIntSct.Remainder.Count == 0)
+                if (categoryResult.Intersection.Count == 1 && categoryResult.Remainder.Count == 0)
                 {   // They all agree
-                    category = catFuzIntSct.Intersection[0];
+                    category = categoryResult.Intersection[0];
                 }
-                else if (catFuzIntSct.Remainder.Count > 0)
+                else if (categoryResult.Remainder.Count > 0)
                 {   // They don't agree, in some category in one file is not in another file
                     // When the files differ the category stays empty; mixedCategory is set only if
                     // some category is left over.
@@ -384,25 +384,24 @@ namespace Desktop
                 }
                 Uber.Document.Category = category;
 
-                FuzzyIntersection<string>.Result<string> fuzzyInt = FuzzyIntersection<string>.Do(tags);
-                string tagStr = DocumentLibrary.SortedTagString(fuzzyInt.Intersection, fuzzyInt.Remainder);
+                FuzzyIntersection<string>.Result<string> tagResult = FuzzyIntersection<string>.Do(tags);
+                string tagStr = DocumentLibrary.SortedTagString(tagResult.Intersection, tagResult.Remainder);
                 // An empty tag string splits into a single empty tag.
                 Uber.Document.TagList = new List<string>(tagStr.Split(','));
 
-                bool remainder = fuzzyInt.Remainder.Count > 0;
-                tagsHelperNeeded = remainder;
+                tagsHelperNeeded = tagResult.Remainder.Count > 0;
 
-                FuzzyIntersection<int>.Result<int> intFuzzyInt = FuzzyIntersection<int>.Do(collectPrefs);
-                Uber.Collections = intFuzzyInt.Intersection;
-                collectionsMixed = intFuzzyInt.Remainder;
+                FuzzyIntersection<int>.Result<int> collectionResult = FuzzyIntersection<int>.Do(collectPrefs);
+                Uber.Collections = collectionResult.Intersection;
+                collectionsMixed = collectionResult.Remainder;
 
                 if (isPrivateAgreed)
                 {
-                    isPrivate = isPrivateFlag;
+                    isPrivate = firstIsPrivate;
                 }
                 if (isStoreAgreed)
                 {
-                    isForSale = isStoreFlag;
+                    isForSale = firstIsForSale;
                 }
                 // Store fields are filled when all files are for sale or the flag is mixed. Either
                 // way at least one file was for sale, so the nullable casts below hold a value

@@ -414,20 +414,20 @@ namespace Desktop
 
         private void newButton_Click(object sender, EventArgs e)
         {
-            string uname = "";
+            string unusedName = "";
             // The first free name wins. With uid at 0 and "Template0" taken, the loop tries
             // "Template1", and uid ends past the name it used.
             do
             {
-                uname = string.Format("Template{0}", uid++);
+                unusedName = string.Format("Template{0}", uid++);
             }
-            while (TemplateLibrary.Instance.IsNameUsed(uname));
-            DocumentTemplate tmp = new DocumentTemplate(uname);
-            tmp.Account = Credentials.Instance.CurrentUser;
-            TemplateLibrary.Instance.Add(tmp);
+            while (TemplateLibrary.Instance.IsNameUsed(unusedName));
+            DocumentTemplate newTemplate = new DocumentTemplate(unusedName);
+            newTemplate.Account = Credentials.Instance.CurrentUser;
+            TemplateLibrary.Instance.Add(newTemplate);
             // Selecting the new item raises SelectedValueChanged, which selects it for edit. Focus
             // then moves to the name box.
-            int index = this.templateList.Items.Add( tmp );
+            int index = this.templateList.Items.Add( newTemplate );
             this.templateList.SelectedIndex = index;
             templateName.Focus();
         }
@@ -497,8 +497,8 @@ namespace Desktop
 				shortcut.Path = Program.AppPath;
                 // Example: /TN "Books" /TI 7 /Auto.
                 shortcut.Arguments = string.Format( "/TN \"{0}\" /TI {1} /Auto", TemplateLibrary.Instance.SelectedForEditTemplate.Name, TemplateLibrary.Instance.SelectedForEditTemplate.Id );
-				string msg1 = "Drag & Drop files/folders to this icon to upload files to www.norvolix.com using the \"{0}\" Template.";
-			    shortcut.Description = string.Format(msg1, TemplateLibrary.Instance.SelectedForEditTemplate.Name);
+				string descriptionFormat = "Drag & Drop files/folders to this icon to upload files to www.norvolix.com using the \"{0}\" Template.";
+			    shortcut.Description = string.Format(descriptionFormat, TemplateLibrary.Instance.SelectedForEditTemplate.Name);
 				shortcut.Save();
             }
         }
