@@ -106,9 +106,9 @@ namespace Desktop
                         }
                     }
                     sorted.Sort(new Comparison<Wrapper>(Wrapper.Compare));
-                    foreach (var c in sorted)
+                    foreach (var w in sorted)
                     {
-                        this.checkedListBox.Items.Add(c);
+                        this.checkedListBox.Items.Add(w);
                     }
                 }
                 SetChecked(initialChecked, initialMixed);

@@ -59,7 +59,7 @@ namespace Desktop
                 // Restore's failure path deletes the value, which also forces the rewrite.
                 using (RegistryKey rkey = Registry.CurrentUser.OpenSubKey(RegistryKeyPath, false))
                 {
-                    result = rkey.GetValue(UserListKeyPath);
+                    result = rkey.GetValue(UserListValueName);
                 }
 
                 if (result == null )
@@ -263,7 +263,7 @@ namespace Desktop
 		private static string RegistryKeyPath{get;set;}
 		private static string BackingStorePath { get; set; }
 		
-		private const string UserListKeyPath = "UserList"; // name of registry key for list of users
+		private const string UserListValueName = "UserList"; // name of the registry value holding the list of users
 		
 		public class AccountInfo
 		{
@@ -336,11 +336,11 @@ namespace Desktop
 		/// Restores from the specified file. Allows tests to restore from a different backing
 		/// store.
 		/// </summary>
-		/// <param name="path">Path to restore from.</param>
+		/// <param name="fromPath">Path to restore from.</param>
 		/// <returns>New Credentials object, a blank instance if there is no file, or null if restoring failed.</returns>
 		private static Credentials Restore(string fromPath)
 		{
-			Credentials o = null;
+			Credentials restored = null;
 			// A missing file is not a failure: a blank instance is returned and Initialize reports
 			// success.
 			if (!File.Exists(fromPath))
@@ -360,7 +360,7 @@ namespace Desktop
 				XmlSerializer xmlSerializer = new XmlSerializer(typeof(Credentials));
 				using (StringReader sr = new StringReader(xmlDoc.OuterXml))
 				{
-					o = (Credentials)xmlSerializer.Deserialize(sr);
+					restored = (Credentials)xmlSerializer.Deserialize(sr);
 					sr.Close();
 				}
 			}
@@ -371,11 +371,11 @@ namespace Desktop
                 FSUtils.SafeBackupAndDelete(fromPath);
                 using (RegistryKey rkey = Registry.CurrentUser.OpenSubKey(RegistryKeyPath, true))
                 {   // will upgrade the registry with the usr list during next save
-                    rkey.DeleteValue(UserListKeyPath, false);
+                    rkey.DeleteValue(UserListValueName, false);
                 }
 			}
 
-            return o;
+            return restored;
 		}
 
 		// saves the list of users into the registry for the Windows Explorer plug-in
@@ -391,7 +391,7 @@ namespace Desktop
             using (RegistryKey rkey = Registry.CurrentUser.OpenSubKey(RegistryKeyPath, true))
             {
                 // One string per user name, in Passwords key order.
-                rkey.SetValue(UserListKeyPath, userList.ToArray(), RegistryValueKind.MultiString);
+                rkey.SetValue(UserListValueName, userList.ToArray(), RegistryValueKind.MultiString);
             }
 		}
 

@@ -108,16 +108,16 @@ namespace Desktop
         {
             try
             {
-                Timer buzzer = sender as Timer;
+                Timer timer = sender as Timer;
                 // A negative Tag skips the tick and leaves the current frame.
-                int prev = (int)buzzer.Tag;
-                if (prev < 0)
+                int counter = (int)timer.Tag;
+                if (counter < 0)
                     return;
                 int count = this.imageList1.Images.Count;
                 // Example: counter 6 with 4 images shows image index 2.
-                int phase = prev % count;
+                int phase = counter % count;
                 this.progressImage.Image = this.imageList1.Images[phase];
-                buzzer.Tag = prev + 1;
+                timer.Tag = counter + 1;
             }
             catch (Exception)
             {
@@ -143,7 +143,7 @@ namespace Desktop
                 this.ShowErrorLogLink.Text = "Show upload log...";
             }
             this.ShowErrorLogLink.Visible = true;
-            this.Text = string.Format("BrisaNo:");
+            this.Text = "BrisaNo:";
             this.progressTextBox.Text = newProgressMessage;
         }
         protected override void OnClosing(System.ComponentModel.CancelEventArgs e)

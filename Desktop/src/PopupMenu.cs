@@ -46,7 +46,7 @@ namespace Desktop
         #region Event Handlers
         private void InitializePicker()
         {
-            this.thePicker.EnabledChanged += new EventHandler(this.picker_EnabledChanged);
+            this.thePicker.EnabledChanged += new EventHandler(this.thePicker_EnabledChanged);
             this.thePicker.DropDownItemClicked += new ToolStripItemClickedEventHandler(this.thePicker_DropDownItemClicked);
             this.thePicker.Tag = -1;
         }
@@ -59,7 +59,7 @@ namespace Desktop
             this.thePicker.Width = this.Width;
         }
 
-        void picker_EnabledChanged(object sender, EventArgs e)
+        void thePicker_EnabledChanged(object sender, EventArgs e)
         {
             this.thePicker.BackColor = (this.Enabled) ? Color.White : this.BackColor;
             this.toolStrip.BackColor = (this.Enabled) ? Color.White : this.BackColor;
@@ -117,7 +117,7 @@ namespace Desktop
         private Boolean UpdateChecked(String name)
         {
             if (name == null) { name = string.Empty;}
-            Boolean status = false;
+            Boolean changed = false;
             foreach (ToolStripItem tsi in this.thePicker.DropDownItems)
             {
                 if (tsi is ToolStripMenuItem)
@@ -126,12 +126,12 @@ namespace Desktop
                     Boolean isChecked = (String.Equals(tmi.Name, name));
                     if (tmi.Checked != isChecked)
                     {
-                        status = true;
+                        changed = true;
                         tmi.Checked = isChecked;
                     }
                 }
             }
-            return status;
+            return changed;
         }
 
         void thePicker_DropDownItemClicked(object sender, ToolStripItemClickedEventArgs e)

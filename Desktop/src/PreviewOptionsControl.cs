@@ -62,8 +62,8 @@ namespace Desktop
             // that option restores it.
             cachedExtraInfo[this.ValueId] = this.previewOptionsExtraTextBox.Text;
 
-            if (ValueChanged_ExtraInfoXXX != null)
-                ValueChanged_ExtraInfoXXX(this, new EventArgs());
+            if (ValueChanged_ExtraInfoValidated != null)
+                ValueChanged_ExtraInfoValidated(this, new EventArgs());
         }
 
         #endregion
@@ -90,16 +90,16 @@ namespace Desktop
             this.cachedExtraInfo[Norvolix.Net.PageRestrictionTypes.RestrictToPageRange ] = "";
         }
 
-        public void SeedExtraInfo(DocumentStore ds)
+        public void SeedExtraInfo(DocumentStore store)
         {
             // Overwrites every entry, discarding text typed since the last Reset.
             this.cachedExtraInfo[NoSelection] = "";
             this.cachedExtraInfo[Norvolix.Net.PageRestrictionTypes.DontRestrictPages   ] = "";
             // A negative count or a null range is shown as the "[ various ]" placeholder instead
             // of a value.
-            this.cachedExtraInfo[Norvolix.Net.PageRestrictionTypes.RestrictToMaxPages  ] = (ds.MaxPages       >= 0 ? ds.MaxPages.ToString()       : "[ various ]");
-            this.cachedExtraInfo[Norvolix.Net.PageRestrictionTypes.RestrictToMaxPercentage] = (ds.MaxPercentage >=0 ? ds.MaxPercentage.ToString() : "[ various ]");
-            this.cachedExtraInfo[Norvolix.Net.PageRestrictionTypes.RestrictToPageRange ] = (ds.PageRange      !=null ? ds.PageRange               : "[ various ]");
+            this.cachedExtraInfo[Norvolix.Net.PageRestrictionTypes.RestrictToMaxPages  ] = (store.MaxPages       >= 0 ? store.MaxPages.ToString()       : "[ various ]");
+            this.cachedExtraInfo[Norvolix.Net.PageRestrictionTypes.RestrictToMaxPercentage] = (store.MaxPercentage >=0 ? store.MaxPercentage.ToString() : "[ various ]");
+            this.cachedExtraInfo[Norvolix.Net.PageRestrictionTypes.RestrictToPageRange ] = (store.PageRange      !=null ? store.PageRange               : "[ various ]");
         }
 
         public string ValueName { get { return this.previewOptionsPopup.ValueName; } }
@@ -161,7 +161,7 @@ namespace Desktop
                 ValueChanged_Option(this, e);
         }
         public event PopupMenuValueChangedEventHandler ValueChanged_Option;
-        public event EventHandler ValueChanged_ExtraInfoXXX;
+        public event EventHandler ValueChanged_ExtraInfoValidated;
         public event CancelEventHandler ValueChanged_ExtraInfo;
         Dictionary<PageRestrictionTypes, string> cachedExtraInfo;
 
